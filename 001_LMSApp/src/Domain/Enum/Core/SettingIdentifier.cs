@@ -1,0 +1,10 @@
+namespace LMS.App.Domain.Enum.Core
+{
+    /// <summary>
+    /// Currently the only setting.
+    /// </summary>
+    public enum SettingIdentifier
+    {
+        DownloadOnlyUsingWifi
+    }
+}

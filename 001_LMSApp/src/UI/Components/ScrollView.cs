@@ -1,0 +1,147 @@
+using Xamarin.Forms;
+using System.Windows.Input;
+using Plugin.DeviceOrientation;
+
+namespace LMS.App.UI.Components
+{
+	public class ScrollView : Xamarin.Forms.ScrollView
+	{
+		#region Property
+		/// <summary>
+		/// Percent of the scrollable range (0 to 100) at which GetMoreCommand runs. Default 90.
+		/// </summary>
+		public static readonly BindableProperty GetMoreScrollProgressProperty = BindableProperty.Create(
+			nameof(GetMoreScrollProgress), typeof(int), typeof(ScrollView), 90, BindingMode.TwoWay);
+		public int GetMoreScrollProgress
+		{
+			get => (int)GetValue(GetMoreScrollProgressProperty);
+			set
+			{
+				var matches = GetMoreScrollProgress == value;
+				if (matches)
+					return;
+				SetValue(GetMoreScrollProgressProperty, value);
+				OnPropertyChanged(nameof(GetMoreScrollProgress));
+			}
+		}
+		#endregion
+
+		#region Command
+		public static readonly BindableProperty ContentSizeChangedCommandProperty = BindableProperty.Create(
+			nameof(ContentSizeChangedCommand), typeof(ICommand), typeof(ScrollView), null, BindingMode.TwoWay);
+		public ICommand ContentSizeChangedCommand
+		{
+			get => (ICommand)GetValue(ContentSizeChangedCommandProperty);
+			set
+			{
+				var matches = Equals(ContentSizeChangedCommand, value);
+				if (matches)
+					return;
+				SetValue(ContentSizeChangedCommandProperty, value);
+				OnPropertyChanged(nameof(ContentSizeChangedCommand));
+			}
+		}
+
+		public static readonly BindableProperty ScrolledCommandProperty = BindableProperty.Create(
+		nameof(ScrolledCommand), typeof(ICommand), typeof(ScrollView), null, BindingMode.TwoWay);
+		public ICommand ScrolledCommand
+		{
+			get => (ICommand)GetValue(ScrolledCommandProperty);
+			set
+			{
+				var matches = Equals(ScrolledCommand, value);
+				if (matches)
+					return;
+				SetValue(ScrolledCommandProperty, value);
+				OnPropertyChanged(nameof(ScrolledCommand));
+			}
+		}
+
+
+
+		public static readonly BindableProperty GetMoreCommandProperty = BindableProperty.Create(
+			nameof(GetMoreCommand), typeof(ICommand), typeof(ScrollView), null, BindingMode.TwoWay);
+		public ICommand GetMoreCommand
+		{
+			get => (ICommand)GetValue(GetMoreCommandProperty);
+			set
+			{
+				var matches = Equals(GetMoreCommand, value);
+				if (matches)
+					return;
+				SetValue(GetMoreCommandProperty, value);
+				OnPropertyChanged(nameof(GetMoreCommand));
+			}
+		}
+		#endregion
+
+		#region Constructors
+		public ScrollView()
+		{
+			PropertyChanged += OnPropertyChanged;
+			Scrolled += OnScrolled;
+			// The orientation event is static on the plugin and holds this view; the subscription
+			// is never removed here.
+			CrossDeviceOrientation.Current.OrientationChanged += OnDeviceOrientationChanged;
+		}
+		#endregion
+
+		private void OnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			// Only ContentSize changes are forwarded; other property changes are ignored.
+			if (e.PropertyName == ContentSizeProperty.PropertyName)
+			{
+				OnContentSizeChanged();
+			}
+		}
+
+		void OnScrolled(object sender, ScrolledEventArgs e)
+		{
+			ScrolledCommand?.Execute(e);
+			// Scrolling horizontal
+			if (Orientation == ScrollOrientation.Both || Orientation == ScrollOrientation.Horizontal)
+			{
+				// Threshold is the given percent of the scrollable distance: content 2000 wide,
+				// view 500, progress 90 gives 1350. The command fires on every Scrolled event at
+				// or past it, so it can run many times for one approach to the end.
+				var percent = (ContentSize.Width - Width) * GetMoreScrollProgress/100;
+				if (e.ScrollX >= percent)
+					GetMoreCommand?.Execute(null);
+			}
+
+			// Scrolling vertical
+			if (Orientation == ScrollOrientation.Both || Orientation == ScrollOrientation.Vertical)
+			{
+				// If content is shorter than the view the threshold is zero or negative, so any
+				// scroll event, even at offset 0, runs GetMoreCommand.
+				var percent = (ContentSize.Height - Height) * GetMoreScrollProgress / 100;
+				if (e.ScrollY >= percent)
+					GetMoreCommand?.Execute(null);
+			}
+		}
+
+		void OnDeviceOrientationChanged(object sender, Plugin.DeviceOrientation.Abstractions.OrientationChangedEventArgs e)
+		{
+			// Orientation can change Width and Height without ContentSize changing, so overflow is
+			// re-reported here.
+			OnContentSizeChanged();
+		}
+
+		void OnContentSizeChanged()
+		{
+			var eventArgs = new ContentSizeEventArgs();
+			// True when content exceeds the view on either axis, regardless of the Orientation
+			// setting.
+			eventArgs.HasScroll = ContentSize.Width > Width || ContentSize.Height > Height;
+			ContentSizeChangedCommand?.Execute(eventArgs);
+		}
+	}
+
+	/// <summary>
+	/// Passed to ContentSizeChangedCommand as its parameter.
+	/// </summary>
+	public class ContentSizeEventArgs
+	{
+		public bool HasScroll { get; set; }
+	}
+}

@@ -1,0 +1,15 @@
+using LMS.App.UI.Views.Base;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LMS.App.UI.Views.Dialogs
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PromptDialog : BasePopupPage
+    {
+        public PromptDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}
