@@ -7,7 +7,6 @@ using LMS.App.Domain.Contracts.Infrastructure.Database.Migrations;
 using LMS.App.Domain.Contracts.UI;
 using LMS.App.Domain.Contracts.UI.Native;
 using LMS.App.Infrastructure.Database;
-using LMS.App.Infrastructure.Localization;
 using LMS.App.UI.I18N;
 using Plugin.Media;
 using Prism;

@@ -53,16 +53,16 @@ namespace LMS.App.Application.App
         public async Task<bool> HasUpdateAsync()
         {
             await ParseLatestVersionAsync();
-            // Build is the third component, so current 2.5.13 against latest 2.5.14 returns true.
-            return await HasMandatoryUpdateAsync() || Current.Build < _latest.Build;
+            // The whole versions are compared, so current 2.5.13 against latest 2.5.14 returns true.
+            return await HasMandatoryUpdateAsync() || Current < _latest;
         }
 
         public async Task<bool> HasMandatoryUpdateAsync()
         {
             await ParseLatestVersionAsync();
-            // Being behind on major or minor counts as mandatory, for example current 2.4.9
-            // against latest 2.5.0.
-            return Current.Major < _latest.Major || Current.Minor < _latest.Minor;
+            // Being behind on major.minor counts as mandatory, for example current 2.4.9 against
+            // latest 2.5.0; current 3.0.0 against latest 2.5.0 is not.
+            return new System.Version(Current.Major, Current.Minor) < new System.Version(_latest.Major, _latest.Minor);
         }
 
         #endregion [ Methods ]
@@ -92,7 +92,7 @@ namespace LMS.App.Application.App
                 else
                 {
                     var versionConfigResult = await _configurationRemoteService.Value.GetNewAsync(new string[] { "VersaoAppleVPP" }, "App");
-                    if (versionConfigResult.Status == Domain.OperationResult.Success && versionConfigResult.Data != null)
+                    if (versionConfigResult.Status == Domain.Enum.OperationResultStatus.Success && versionConfigResult.Data != null)
                     {
                         var valueStr = versionConfigResult.Data.Where(x => x.Configuration.Identifier == "VersaoAppleVPP").FirstOrDefault()?.Value;
                         if (string.IsNullOrWhiteSpace(valueStr) == false)

@@ -47,16 +47,15 @@ namespace LMS.App.Application.Core
             // the Wi-Fi-only setting is off.
             if (useAllConnections || _connectivityService.IsConnectedOnWifi() || !CanDownloadOnlyUsingWifiValue()) // true quando é permitido baixar usando todas as conexões
             {
-                // The download starts before its completion source is registered. A callback that
-                // arrives in between finds no entry for the URL, and the await would then never
-                // finish.
-                _downloadNativeService.DownloadFile(url, fileName);
-
                 var downloadTaskCompletion = new TaskCompletionSource<string>();
                 // The completion source is keyed by URL, so a second concurrent download of the
                 // same URL is not registered and can only be released by the first download's
                 // callback.
                 _downloadTaskCompletions.TryAdd(url, downloadTaskCompletion);
+
+                // The download starts after its completion source is registered, so a callback
+                // that arrives at once still finds the entry for the URL.
+                _downloadNativeService.DownloadFile(url, fileName);
 
                 var downloadedFilename = await downloadTaskCompletion.Task;
 

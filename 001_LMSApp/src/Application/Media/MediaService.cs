@@ -10,7 +10,6 @@ using LMS.App.Domain.Contracts.UI.Native;
 using LMS.App.Domain.Entities.Media;
 using LMS.App.Domain.Enum;
 using LMS.App.Infrastructure.Helper.Linq;
-using LMS.App.Infrastructure.Helper.Text;
 using LMS.App.DTO.Media;
 using MediaEntities = LMS.App.Domain.Entities.Media;
 using System;

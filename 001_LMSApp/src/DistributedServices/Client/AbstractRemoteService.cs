@@ -158,9 +158,9 @@ namespace LMS.App.DistributedServices.Client
                         var stringContent = new StringContent(json);
                         stringContent.Headers.ContentDisposition = ContentDispositionHeaderValue.Parse("form-data");
                         stringContent.Headers.ContentDisposition.Parameters.Add(new NameValueHeaderValue("name", "entity"));
-                        // json.Length counts UTF-16 chars, which equals the byte count only when
-                        // the JSON is all ASCII.
-                        stringContent.Headers.ContentLength = json.Length;
+                        // StringContent sends UTF-8, so the length is the UTF-8 byte count, not
+                        // the number of chars.
+                        stringContent.Headers.ContentLength = Encoding.UTF8.GetByteCount(json);
 
                         fileContent.Add(stringContent);
                     }
@@ -433,7 +433,8 @@ namespace LMS.App.DistributedServices.Client
 
         protected bool IsUtcHost(Uri uri)
         {
-            return Uri.TryCreate(_appContext.Value.Platform.UrlApiLmsNet, UriKind.RelativeOrAbsolute, out Uri serverHost) && serverHost.Host == uri.Host;
+            // No platform is set yet while the platform itself is being fetched.
+            return Uri.TryCreate(_appContext.Value.Platform?.UrlApiLmsNet, UriKind.RelativeOrAbsolute, out Uri serverHost) && serverHost.Host == uri.Host;
         }
 
         /// <summary>

@@ -2,12 +2,9 @@ using LMS.App.Domain.Entities.Core;
 using LMS.App.Domain.Entities.Media;
 using LMS.App.Domain.Entities.Core.Menu;
 using LMS.App.Domain.Entities.Security;
-using LMS.App.Domain.Entities.Social;
 using System;
 using System.Collections.Generic;
-using LMS.App.Domain.Enum.Cache;
 using LMS.App.Domain.Contracts.Infrastructure.Context;
-using LMS.App.Domain.Enum.Core.Init;
 using LMS.App.Domain.Enum.Core;
 using System.Net;
 

@@ -28,7 +28,6 @@ namespace LMS.App.Infrastructure.Database
             if (value.Id == 0)
             {
                 result = _connectionManager.Connection.Insert(value);
-                value = _connectionManager.Connection.Table<TEntity>().Last();
             }
             else
             {

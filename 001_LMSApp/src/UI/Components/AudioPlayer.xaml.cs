@@ -96,6 +96,11 @@ namespace LMS.App.UI.Components
         /// </summary>
         public bool IsFailedState => _mediaPlayer?.State == MediaPlayerState.Failed;
 
+        /// <summary>
+        /// Loading covers the time before the source is ready and any buffering while playing.
+        /// </summary>
+        public bool IsLoadingState => _mediaPlayer?.State == MediaPlayerState.NotReady || _mediaPlayer?.State == MediaPlayerState.Buffering;
+
         public bool IsPlayerState => !IsLoadingState && !IsFailedState;
 
         public bool IsPlaying => _mediaPlayer?.State == MediaPlayerState.Playing;

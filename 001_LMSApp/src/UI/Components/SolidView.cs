@@ -147,7 +147,7 @@ namespace LMS.App.UI.Components
 			float radius = (float)CornerRadius * (float)DeviceDisplay.MainDisplayInfo.Density;
 			SKPath path = BuildPath(
 				borderRect.Left, borderRect.Top, borderRect.Right, borderRect.Bottom, radius,
-				(Corners & UICorner.TopLeft) > 0, (Corners & UICorner.TopRght) > 0,
+				(Corners & UICorner.TopLeft) > 0, (Corners & UICorner.TopRight) > 0,
 				(Corners & UICorner.BottomRight) > 0, (Corners & UICorner.BottomLeft) > 0);
 
 			SKPaint fillPaint = new SKPaint

@@ -360,7 +360,7 @@ namespace LMS.App.UI.Helpers
                     return;
                 }
 
-                if (NativePageRegexMatches[typeof(Views.Media.MediaViewPage).FullName].Success && !UrlPath.ToLower().Contains("media/view/modal"))
+                if (NativePageRegexMatches[typeof(Views.Media.MediaViewPage).FullName].Success && UrlPath.ToLower().Contains("media/view/modal"))
                 {
                     NativePage = typeof(Views.Media.MediaViewPage);
                     return;

@@ -15,6 +15,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Expressions = LMS.App.PropertyChangedEventArgsExtender;
 
 namespace LMS.App.UI.ViewModels
 {
@@ -125,6 +126,8 @@ namespace LMS.App.UI.ViewModels
                 throw new ArgumentException("Cannot crop a image without a stream.");
 
             ImageToCrop = (Stream)parameters["stream"];
+            CropWidth = parameters.GetValue<int>("width");
+            CropHeight = parameters.GetValue<int>("height");
         }
         #endregion
 

@@ -25,6 +25,8 @@ using System.Threading.Tasks;
 using System.Web;
 using Xamarin.Forms;
 using IOPath = System.IO.Path;
+using Expressions = LMS.App.PropertyChangedEventArgsExtender;
+using LMS.App.Domain.Enum;
 
 namespace LMS.App.UI.ViewModels
 {
@@ -376,6 +378,8 @@ namespace LMS.App.UI.ViewModels
         #region Command Execution
         protected virtual async Task ExecuteUserLoginCommand(CancellationToken cancellationToken)
         {
+            // No user is stored before the first sign-in, so a new one is made for it.
+            User = User ?? new User();
             User.Login = SimpleEncryption.Encrypt(Login, "");
             User.Password = SimpleEncryption.Encrypt(Password, "");
 

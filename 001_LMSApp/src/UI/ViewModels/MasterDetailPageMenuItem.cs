@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using LMS.App.Domain.Entities.Core.Menu;
+using PropertyChangedEventArgsCache = LMS.App.PropertyChangedEventArgsExtender;
 
 namespace LMS.App.UI.ViewModels
 {

@@ -22,6 +22,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Expressions = LMS.App.PropertyChangedEventArgsExtender;
+using LMS.App.Domain.Enum.UI;
 
 namespace LMS.App.UI.ViewModels
 {
@@ -208,11 +210,11 @@ namespace LMS.App.UI.ViewModels
         {
             var result = await _dialogService.ConfirmAsync(I18N.Expressions.DialogGenericTitleWarning, I18N.Expressions.PageMasterDetailLogoutStopReceivingPushWarn, I18N.Expressions.DialogConfirmNo, I18N.Expressions.DialogConfirmYes);
 
-            if (result.Status != OperationResultStatus.Success)
-            {
-                CrossBadge.Current.ClearBadge();
-                await _pushNotificationService.TryClearTokenForUserAsync();
-            }
+            if (result.Status != DialogResultStatus.OK)
+                return;
+
+            CrossBadge.Current.ClearBadge();
+            await _pushNotificationService.TryClearTokenForUserAsync();
 
             await _authenticationService.Value.LogoutAsync();
             await _navigationService.ClearStackAndNavigateAsync<NavigationPage, LoginPage>(null, true);

@@ -7,9 +7,7 @@ using LMS.App.Domain.Contracts.Application.Notification;
 using LMS.App.Domain.Contracts.Infrastructure.Context;
 using LMS.App.Domain.Contracts.UI;
 using LMS.App.Domain.Enum;
-using LMS.App.Domain.Events.UI.Page;
 using LMS.App.UI.I18N;
-using LMS.App.UI.Messages.MainPage;
 using LMS.App.UI.ViewModels.Base;
 using Prism.Navigation;
 using Prism.Commands;
@@ -17,6 +15,7 @@ using LMS.App.Domain;
 using LMS.App.Infrastructure.MVVM;
 using Xamarin.Forms;
 using LMS.App.UI.Views;
+using PropertyChangedEventArgsCache = LMS.App.PropertyChangedEventArgsExtender;
 
 namespace LMS.App.UI.ViewModels
 {

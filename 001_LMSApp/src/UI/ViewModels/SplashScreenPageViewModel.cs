@@ -13,7 +13,6 @@ using LMS.App.Domain.Entities;
 using LMS.App.Domain.Entities.Core;
 using LMS.App.Domain.Enum;
 using LMS.App.UI.I18N;
-using LMS.App.UI.Messages.MainPage;
 using LMS.App.UI.ViewModels.Base;
 using LMS.App.UI.Views;
 using Prism.Commands;
@@ -24,6 +23,7 @@ using LMS.App.Infrastructure.MVVM;
 using LMS.App.UI.Views.Core;
 using LMS.App.UI.Helpers.Extensions;
 using LMS.App.UI.Views.Home;
+using PropertyChangedEventArgsCache = LMS.App.PropertyChangedEventArgsExtender;
 
 namespace LMS.App.UI.ViewModels
 {
@@ -147,7 +147,7 @@ namespace LMS.App.UI.ViewModels
             //Clean the cookies everytime that the app starts
             _cookieNativeService.Clear();
 
-            if (Application.Current is LMSApp app && !string.IsNullOrWhiteSpace(app.FIXED_COLOR))
+            if (Xamarin.Forms.Application.Current is LMSApp app && !string.IsNullOrWhiteSpace(app.FIXED_COLOR))
             {
                 // A fixed colour in the app overrides both colour slots, so branding does not wait
                 // for the platform to load.
@@ -311,7 +311,7 @@ namespace LMS.App.UI.ViewModels
 
             // Does nothing when the app has no default address, so the retry loop simply ends with
             // Platform still null.
-            if (Application.Current is LMSApp app
+            if (Xamarin.Forms.Application.Current is LMSApp app
                 && !string.IsNullOrWhiteSpace(app.DEFAULT_PLATFORM_URL))
                 await _platformService.Value.SetByUrlAsync(app.DEFAULT_PLATFORM_URL, CancellationToken.None);
         }

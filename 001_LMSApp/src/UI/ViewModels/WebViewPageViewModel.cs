@@ -403,7 +403,7 @@ namespace LMS.App.UI.ViewModels
                     if (newUriAbsolutePath == searchItemUriAbsolutePath
                         && this._appContext.Value.MenuConversions.ContainsKey(this._appContext.Value.SearchItem.Identifier))
                     {
-                        string queryString = !string.IsNullOrWhiteSpace(this._navigationParameters["search"].ToString())
+                        string queryString = !string.IsNullOrWhiteSpace(this._navigationParameters["search"]?.ToString())
                             ? this._navigationParameters["search"].ToString()
                             : string.Empty;
 

@@ -27,8 +27,8 @@ namespace LMS.App.Application.Media.Adapters
         }
 
         /// <summary>
-        /// The basic DTO carries no type id, download URL or categories, so those stay at their
-        /// defaults; TypeIdentifier fills TypeName.
+        /// The basic DTO carries no type id or categories, so those stay at their defaults;
+        /// TypeIdentifier fills TypeName.
         /// </summary>
         public static MediaEntities.Media ToDomain(this MediaBasicDTO value, int platformId, int userId)
         {
@@ -46,6 +46,9 @@ namespace LMS.App.Application.Media.Adapters
                 Name = value.Name,
                 MediaPath = value.MediaPath,
                 ImagePath = value.ImagePath,
+                DownloadUrl = value.DownloadUrl,
+                PlayerUrl = value.PlayerUrl,
+                ViewUrl = value.ViewUrl,
                 ThumbUrl = value.ThumbUrl,
                 TypeName = value.TypeIdentifier,
             };

@@ -1,5 +1,5 @@
 using FluentMigrator.Runner;
-using LMS.App.Domain.Contracts.Infrastructure.Migrations;
+using LMS.App.Domain.Contracts.Infrastructure.Database.Migrations;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 

@@ -80,7 +80,12 @@ namespace LMS.App.Infrastructure.Helper.Encryption
                         using (var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read))
                         {
                             var plainTextBytes = new byte[valueBytes.Length];
-                            var decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+                            // Read may return less than one call asked for, so it is repeated
+                            // until the end of the stream.
+                            var decryptedByteCount = 0;
+                            int readByteCount;
+                            while ((readByteCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+                                decryptedByteCount += readByteCount;
                             memoryStream.Close();
                             cryptoStream.Close();
                             return Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount);

@@ -1,4 +1,3 @@
-using LMS.App.Domain.Constants.Navigation;
 using LMS.App.Domain.Contracts.Application.Core;
 using LMS.App.Domain.Contracts.Infrastructure.Context;
 using LMS.App.Domain.Entities;

@@ -27,6 +27,7 @@ using Prism.Navigation;
 using Prism.Commands;
 using Xamarin.Forms;
 using INotificationSentService = LMS.App.Domain.Contracts.Application.Notification.INotificationSentService;
+using LMS.App.Domain.Enum.UI;
 
 namespace LMS.App.UI.ViewModels.Base
 {
@@ -446,7 +447,7 @@ namespace LMS.App.UI.ViewModels.Base
             var dialogResult = await _dialogService.PromptAsync(title, "", placeholder, "", confirmButton, 3);
 
             if (dialogResult != null
-                && dialogResult.Status == DialogResultStatus.Confirmed)
+                && dialogResult.Status == DialogResultStatus.OK)
             {
                 var searchItem = _appContext.Value.SearchItem;
 

@@ -21,6 +21,8 @@ using LMS.App.Domain.Entities.Media;
 
 namespace LMS.App.UI.ViewModels.Core
 {
+    using Media = LMS.App.Domain.Entities.Media.Media;
+
     /// <summary>
     /// Lists downloaded media that still exist on disk, with each file size and their total, and
     /// lets the user open or delete them.
@@ -189,13 +191,13 @@ namespace LMS.App.UI.ViewModels.Core
         {
             // Only the first page of 10 downloaded items is requested, so at most 10 entries are
             // shown and summed.
-            OperationResult<Paging<Media>> response = await _mediaService.ListAsync(isCached: null,
+            OperationResult<Paging<Media>> response = await _mediaService.ListAsync(featured: null,
                                                                                     name: string.Empty,
-                                                                                    forms: null,
-                                                                                    contentTypes: null,
-                                                                                    withDownload: true,
-                                                                                    pageIndex: 0,
-                                                                                    pageSize: 10);
+                                                                                    types: null,
+                                                                                    categories: null,
+                                                                                    downloaded: true,
+                                                                                    page: 0,
+                                                                                    count: 10);
 
             // Items are sorted by name before conversion; entries whose file is missing are
             // dropped, so the count can be lower than what the service returned.

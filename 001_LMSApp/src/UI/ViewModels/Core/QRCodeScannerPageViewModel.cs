@@ -194,7 +194,7 @@ namespace LMS.App.UI.ViewModels.Core
                             // ends the handling, and IsBusy is reset in finally.
                             var resultDialog = await _dialogService.ConfirmAsync(Expressions.DialogGenericTitleWarning, resultText, string.Empty, string.Empty);
 
-                            if (resultDialog.Status == Domain.Enum.UI.DialogResultStatus.Confirm)
+                            if (resultDialog.Status == Domain.Enum.UI.DialogResultStatus.OK)
                                 await ExecuteConfirmAttendance(qrCodeData.ClassId, qrCodeData.TopicId);
 
                             break;
@@ -233,7 +233,7 @@ namespace LMS.App.UI.ViewModels.Core
 
             var resultDialog = await _dialogService.PromptAsync(Expressions.PageQRCodeScannerEnterManually, string.Empty, string.Empty, string.Empty, string.Empty, 0, null);
 
-            if (resultDialog.Status == Domain.Enum.UI.DialogResultStatus.Confirm)
+            if (resultDialog.Status == Domain.Enum.UI.DialogResultStatus.OK)
             {
                 try
                 {
@@ -267,14 +267,14 @@ namespace LMS.App.UI.ViewModels.Core
             IsBusy = true;
             IsWaiting = true;
 
-            var result = await _classRemoteService.ConfirmAttendance(classId, topicId);
+            var result = await _classRemoteService.ConfirmAttendance(classId, topicId, CancellationToken);
 
             // Two levels of status: the transport outcome (result.Status), then the server's
             // answer (result.Data.Status). Transport failures are handed to the message service.
             // Server rejections show the server's message.
-            if (result.Status == Domain.Enum.OperationStatus.Success && result.Data != null)
+            if (result.Status == Domain.Enum.OperationResultStatus.Success && result.Data != null)
             {
-                if (result.Data.Status == Domain.Enum.OperationResultStatus.Success)
+                if (result.Data.Status == DTO.APIOperationResultStatus.Success)
                 {
                     var resultText = Expressions.PageQRCodeScannerAlertConfirmAttendanceSuccess + "\n" + result.Data.Message;
                     await _dialogService.AlertAsync(Expressions.DialogGenericTitleWarning, resultText, Expressions.Ok);

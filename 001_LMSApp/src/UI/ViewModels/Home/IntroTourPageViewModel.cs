@@ -3,7 +3,6 @@ using LMS.App.Domain.Contracts.Application.Core;
 using LMS.App.Domain.Contracts.Application.Notification;
 using LMS.App.Domain.Contracts.Infrastructure.Context;
 using LMS.App.Domain.Contracts.UI;
-using LMS.App.UI.Extensions;
 using LMS.App.UI.I18N;
 using LMS.App.UI.ViewModels.Base;
 using LMS.App.UI.Views.Home;

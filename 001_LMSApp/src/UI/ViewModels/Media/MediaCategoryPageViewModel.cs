@@ -16,6 +16,7 @@ using Prism.Navigation;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using LMS.App.Domain.Enum;
 
 namespace LMS.App.UI.ViewModels.Media
 {
@@ -192,8 +193,8 @@ namespace LMS.App.UI.ViewModels.Media
 
             // Media from all listed categories is requested in a single call. The page size of 10
             // must match the limit used to compute the page index.
-            var response = await _mediaService.ListAsync(null, "", null, Categories.Select(x => Convert.ToInt32(x.Id)), page: page, limit: limit);
-            if(response.Status == OperationStatus.Success)
+            var response = await _mediaService.ListAsync(null, "", null, Categories.Select(x => Convert.ToInt32(x.Id)), page: page, count: limit);
+            if(response.Status == OperationResultStatus.Success)
             {
                 // A missing data list counts as an empty page, so Medias is never set to null.
                 var data = ConvertToMediaListItems(response.Data.Data ?? new List<Domain.Entities.Media.Media>());

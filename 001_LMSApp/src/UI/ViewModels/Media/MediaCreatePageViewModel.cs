@@ -26,6 +26,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using LMS.App.Application.Core.Adapters;
 using LMS.App.Application.Media.Adapters;
+using LMS.App.Domain.Enum;
 
 namespace LMS.App.UI.ViewModels.Media
 {
@@ -99,9 +100,10 @@ namespace LMS.App.UI.ViewModels.Media
         public override void OnNavigatedFrom(INavigationParameters parameters)
         {
             base.OnNavigatedFrom(parameters);
-            // Assumes a file was passed in. If the page was opened without the "file" parameter,
-            // _file is null here.
-            _file.Dispose();
+            // A dialog opened over this page (it carries "completionTask") leaves the page in use,
+            // so the file is kept for a retry. The page may have been opened without a file.
+            if (!parameters.ContainsKey("completionTask"))
+                _file?.Dispose();
         }
 
         public override async void OnNavigatedTo(INavigationParameters parameters)
@@ -132,7 +134,7 @@ namespace LMS.App.UI.ViewModels.Media
             Categories = new List<CategoryDTO>();
 
             var categoriesResponse = await _categoryRemoteService.GetAsync(false);
-            if (categoriesResponse.Status == OperationStatus.Success)
+            if (categoriesResponse.Status == OperationResultStatus.Success)
             {
                 Categories = categoriesResponse.Data.Data ?? new List<CategoryDTO>();
             }
@@ -164,7 +166,7 @@ namespace LMS.App.UI.ViewModels.Media
                         // If the configuration request fails, the video is sent directly with
                         // Create rather than to the external host.
                         var configurationResponse = await _configurationRemoteService.Value.GetAsync(new[] { "DestinoVideosUpload" }, ConfigurationIdentifier.Sections.MEDIA, cancellationToken);
-                        if (configurationResponse.Status == OperationStatus.Success && configurationResponse.Data != null)
+                        if (configurationResponse.Status == OperationResultStatus.Success && configurationResponse.Data != null)
                         {
                             // A value of 2 selects the external host. A missing key or a
                             // non-numeric value throws, which ends in the generic error alert.
@@ -175,7 +177,7 @@ namespace LMS.App.UI.ViewModels.Media
                     var uploadResponse = isVimeoVideo ? await _mediaRemoteService.Value.UploadVimeoVideo(fileName, fileStream, cancellationToken) : null;
                     // A null response means the external upload was skipped, so creating the media
                     // goes ahead.
-                    if (uploadResponse == null || uploadResponse.Status == OperationStatus.Success)
+                    if (uploadResponse == null || uploadResponse.Status == OperationResultStatus.Success)
                     {
                         var mediaDTO = new MediaDTO()
                         {
@@ -198,7 +200,7 @@ namespace LMS.App.UI.ViewModels.Media
                         // The file name and stream are sent only when the file was not already
                         // uploaded to the external host.
                         var mediaCreateResponse = await _mediaRemoteService.Value.Create(mediaDTO, isVimeoVideo ? null : fileName, isVimeoVideo ? null : fileStream, cancellationToken);
-                        if (mediaCreateResponse.Status == OperationStatus.Success)
+                        if (mediaCreateResponse.Status == OperationResultStatus.Success)
                         {
                             await _dialogService.AlertAsync("", Expressions.MediaCreatePageSuccess, Expressions.Ok);
                             await _navigationService.GoBackAsync();
@@ -227,7 +229,7 @@ namespace LMS.App.UI.ViewModels.Media
         private async void GetMainSegment()
         {
             var mainSegmentResponse = await _segmentRemoteService.Value.GetMainAsync();
-            if (mainSegmentResponse.Status == OperationStatus.Success)
+            if (mainSegmentResponse.Status == OperationResultStatus.Success)
             {
                 _mainSegment = mainSegmentResponse.Data;
             }

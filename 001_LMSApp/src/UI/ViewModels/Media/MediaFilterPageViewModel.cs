@@ -14,6 +14,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using LMS.App.UI.ViewModels.Base;
+using oz = LMS.App.PropertyChangedEventArgsExtender;
+using LMS.App.Domain.Enum;
 
 namespace LMS.App.UI.ViewModels.Media
 {
@@ -176,7 +178,7 @@ namespace LMS.App.UI.ViewModels.Media
         {
             var result = await _mediaTypeRemoteService.GetAsync(cancellationToken);
 
-            if (result.Status == OperationStatus.Completed)
+            if (result.Status == OperationResultStatus.Success)
             {
                 // The received type is matched only after the list is set, because the index
                 // depends on the new MediaTypes list.

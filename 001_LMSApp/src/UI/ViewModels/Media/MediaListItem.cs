@@ -4,7 +4,7 @@ namespace LMS.App.UI.ViewModels.Media
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
     using LMS.App.Domain.Entities.Media;
-    using LMS.App.Resources;
+    using CachedPropertyChangedEventArgs = LMS.App.PropertyChangedEventArgsExtender;
 
     /// <summary>
     /// List entry bound by the interface; download state changes also refresh the combined

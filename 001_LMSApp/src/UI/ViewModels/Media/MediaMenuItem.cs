@@ -5,7 +5,7 @@ namespace LMS.App.UI.ViewModels.Media
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
     using LMS.App.DTO.Media;
-    using LMS.App.Resources;
+    using CachedPropertyChangedEventArgs = LMS.App.PropertyChangedEventArgsExtender;
 
     /// <summary>
     /// Menu entry bound by the interface; each setter raises PropertyChanged only when the value

@@ -35,6 +35,7 @@ namespace LMS.App.UI.ViewModels.Media
     using LMS.App.Infrastructure.MVVM;
     using LMS.App.DTO.Training;
     using System.Collections.ObjectModel;
+    using LMS.App.Domain.Enum;
 
     /// <summary>
     /// View model for the media screen. It shows three tabs (categories, highlighted media, all
@@ -715,13 +716,16 @@ namespace LMS.App.UI.ViewModels.Media
                 // Creation may already have been switched off when a class context was parsed, but
                 // this line overwrites that value. Because of the order of these steps, a class
                 // context does not keep creation disabled here.
-                IsMediaCreationActive = IsConnected && (permissionResult.Status == OperationStatus.Success && permissionResult.Data);
+                IsMediaCreationActive = IsConnected && (permissionResult.Status == OperationResultStatus.Success && permissionResult.Data);
 
                 var uploadVideoResult = await _permissionRemoteService.Value.GetHasAsync(
                     new List<string> { "UploadVideosPermitido" },
                     cancellationToken);
 
-                VideoUploadAllowed = uploadVideoResult.Status == OperationStatus.Success && uploadVideoResult.Data;
+                VideoUploadAllowed = uploadVideoResult.Status == OperationResultStatus.Success && uploadVideoResult.Data;
+
+                // Rebuilt now that VideoUploadAllowed is known, so the record-video button can appear.
+                BuildAddMediaFloatingActionButtons();
             }
             else
             {
@@ -853,7 +857,7 @@ namespace LMS.App.UI.ViewModels.Media
 
             // If the class cannot be loaded, the context is cleared and the page behaves as the
             // normal media screen.
-            if (classResult.Status == OperationStatus.Success && classResult.Data != null)
+            if (classResult.Status == OperationResultStatus.Success && classResult.Data != null)
             {
                 ContextClass = classResult.Data;
                 Title = Expressions.PageMediaClassContextTitle;
@@ -1019,7 +1023,7 @@ namespace LMS.App.UI.ViewModels.Media
 
             var categoriesResult = await _categoryRemoteService.GetAsync(true);
 
-            if (categoriesResult.Status == OperationStatus.Success)
+            if (categoriesResult.Status == OperationResultStatus.Success)
             {
                 AllCategories = categoriesResult.Data.Data ?? new List<CategoryDTO>();
             }
@@ -1057,7 +1061,7 @@ namespace LMS.App.UI.ViewModels.Media
 
                 var result = await _mediaService.ListAsync(true, selectedMenuItem?.FilterText, selectedMenuItem?.FilterType?.Select(x => x.MediaTypeId), null, null, pageNumber, limit);
 
-                if (result.Status == OperationStatus.Success)
+                if (result.Status == OperationResultStatus.Success)
                 {
                     var mediaItems = ConvertToMediaListItems(result.Data.Data ?? new List<Media>());
                     // The new page is appended to the existing list, and the result is a new list
@@ -1096,7 +1100,7 @@ namespace LMS.App.UI.ViewModels.Media
                 // unlike the highlighted list, which passes true.
                 var result = await _mediaService.ListAsync(null, selectedMenuItem?.FilterText, selectedMenuItem?.FilterType?.Select(x => x.MediaTypeId), null, null, pageNumber, limit);
 
-                if (result.Status == OperationStatus.Success)
+                if (result.Status == OperationResultStatus.Success)
                 {
                     var mediaItems = ConvertToMediaListItems(result.Data.Data ?? new List<Media>());
                     AllMedias = AllMedias.Concat(mediaItems).ToList();
@@ -1258,8 +1262,8 @@ namespace LMS.App.UI.ViewModels.Media
             takePhoto.SetBinding(FloatingActionButton.CommandProperty, "TakePhotoCommand");
             FloatingActionButtons.Add(takePhoto);
 
-            // This check runs from the constructor, before permissions are loaded, so at that
-            // point VideoUploadAllowed is still false and the record-video button is not added.
+            // From the constructor VideoUploadAllowed is still false; the buttons are built again
+            // once the permissions are loaded, which adds the record-video button when allowed.
             if (VideoUploadAllowed)
             {
                 var recordVideo = new FloatingActionButton

@@ -14,7 +14,6 @@ using LMS.App.Domain.Enum;
 using LMS.App.Domain.Identifiers.Configuration;
 using LMS.App.DTO;
 using LMS.App.DTO.Media;
-using LMS.App.DTO.Offline;
 using LMS.App.Infrastructure.MVVM;
 using LMS.App.UI.Components;
 using LMS.App.UI.ViewModels.Base;
@@ -43,6 +42,7 @@ using LMS.App.UI.Helpers;
 using System.Web;
 using LMS.App.Domain.Enum.Core;
 using LMS.App.Application.Core.Adapters;
+using LMS.App.Domain.Enum.UI;
 
 namespace LMS.App.UI.ViewModels.Media
 {
@@ -659,7 +659,7 @@ namespace LMS.App.UI.ViewModels.Media
             // Both keys are read straight from the result dictionary. A result that succeeds but
             // lacks one of the keys fails on this lookup. Any failure or empty result turns
             // comments and comment likes off.
-            if (configCommentResult.Status == OperationResultStatus.Ok && configCommentResult.Data?.Any() == true)
+            if (configCommentResult.Status == OperationResultStatus.Success && configCommentResult.Data?.Any() == true)
             {
                 CommentsActive = Convert.ToBoolean(configCommentResult.Data["HabilitaComentarios"]);
                 CommentsLikesActive = Convert.ToBoolean(configCommentResult.Data["HabilitaCurtirComentario"]);
@@ -671,7 +671,7 @@ namespace LMS.App.UI.ViewModels.Media
             }
 
             var apiResult = await _mediaService.GetAsync(MediaId, AccessToken, default);
-            if (apiResult.Status == OperationResultStatus.Ok)
+            if (apiResult.Status == OperationResultStatus.Success)
             {
                 // If the service returns no data, the Media already held is kept.
                 Media = apiResult.Data ?? Media;
@@ -691,7 +691,7 @@ namespace LMS.App.UI.ViewModels.Media
             if (!string.IsNullOrWhiteSpace(AccessToken))
             {
                 var apiResultAccessTokenData = await _mediaAccessTokenRemoteService.Value.GetMediaAccessToken(AccessToken);
-                if (apiResultAccessTokenData.Status == OperationResultStatus.Ok && apiResultAccessTokenData.Data != null)
+                if (apiResultAccessTokenData.Status == OperationResultStatus.Success && apiResultAccessTokenData.Data != null)
                 {
                     AccessTokenData = apiResultAccessTokenData.Data;
                 }
@@ -796,7 +796,7 @@ namespace LMS.App.UI.ViewModels.Media
                 IsWaiting = false;
                 IsDownloading = true;
                 var result = await _mediaService.SaveOrUpdateAsync(Media);
-                if (result.Status == OperationResultStatus.Ok)
+                if (result.Status == OperationResultStatus.Success)
                 {
                     Media = result.Data;
                 }
@@ -808,7 +808,7 @@ namespace LMS.App.UI.ViewModels.Media
             else
             {
                 var result = await _dialogService.ConfirmAsync(MediaViewExpressions.DialogGenericTitleWarning, MediaViewExpressions.PageMediaViewAlertDeleteWarning);
-                if (result.Status == OperationResultStatus.Ok)
+                if (result.Status == DialogResultStatus.OK)
                 {
                     _mediaService.Delete(Media);
                     // Resetting Id to 0 marks the media as no longer stored on the device.
@@ -835,7 +835,7 @@ namespace LMS.App.UI.ViewModels.Media
             var pageSize = 5;
             var pageNumber = Media.CommentsCount > 0 ? Convert.ToInt32(Math.Ceiling(((double)Comments.Count()) / ((double)pageSize))) : 0;
             var apiResult = await _mediaCommentRemoteService.GetAsync(MediaId, pageNumber, pageSize);
-            if (apiResult.Status == OperationResultStatus.Ok)
+            if (apiResult.Status == OperationResultStatus.Success)
             {
                 // New comments are appended and the whole list is kept sorted newest first.
                 Comments = Comments.Concat(apiResult.Data.Data ?? new List<MediaCommentDTO>()).OrderByDescending(x => x.CreatedOn).ToList();
@@ -851,7 +851,7 @@ namespace LMS.App.UI.ViewModels.Media
         protected async Task ExecuteCreateCommentCommand(CancellationToken cancellationToken)
         {
             var comment = await _dialogService.PromptAreaAsync(MediaViewExpressions.PageMediaViewCommentDialogTitle.ToUpper(), string.Empty, MediaViewExpressions.PageMediaViewCommentDialogText);
-            if (comment.Status == OperationResultStatus.Ok && !string.IsNullOrWhiteSpace(comment.Data))
+            if (comment.Status == DialogResultStatus.OK && !string.IsNullOrWhiteSpace(comment.Data))
             {
                 var commentDto = new MediaCommentDTO
                 {
@@ -862,7 +862,7 @@ namespace LMS.App.UI.ViewModels.Media
                 };
 
                 var apiResult = await _mediaCommentRemoteService.SaveOrUpdate(commentDto);
-                if (apiResult.Status == OperationResultStatus.Ok)
+                if (apiResult.Status == OperationResultStatus.Success)
                 {
                     // The new comment is put at the top, and the count and the tab label are
                     // updated on the spot instead of reloading the comments.
@@ -880,7 +880,7 @@ namespace LMS.App.UI.ViewModels.Media
         protected async Task ExecuteLikeCommentCommand(MediaCommentDTO value, CancellationToken cancellationToken)
         {
             var apiResult = await _mediaCommentRemoteService.Like(value, cancellationToken);
-            if (apiResult.Status == OperationResultStatus.Ok)
+            if (apiResult.Status == OperationResultStatus.Success)
             {
                 // The like state is flipped only after the server accepts the request, so the same
                 // call serves both to like and to unlike.
@@ -1211,7 +1211,7 @@ namespace LMS.App.UI.ViewModels.Media
         protected async Task ParseMaxVideoRecordedTimeAsync()
         {
             var apiResult = await _playbackStatsRemoteService.Value.GetMaximumViewedAsync(Media.MediaId);
-            if (apiResult.Status == OperationResultStatus.Ok && apiResult.Data != null)
+            if (apiResult.Status == OperationResultStatus.Success && apiResult.Data != null)
             {
                 _maxVideoRecordedTime = apiResult.Data.Time;
                 _maxVideoRecordedPercentage = apiResult.Data.Percentage;
@@ -1337,7 +1337,7 @@ namespace LMS.App.UI.ViewModels.Media
                 Console.WriteLine("accessTokenToSend: " + (string.IsNullOrEmpty(accessTokenToSend) ? "none" : "***"));
 
                 var apiResult = await _playbackStatsRemoteService.Value.SaveOrUpdateAsync(_videoTrackingRecordData, accessTokenToSend);
-                if (apiResult.Status == OperationResultStatus.Ok && apiResult.Data != null)
+                if (apiResult.Status == OperationResultStatus.Success && apiResult.Data != null)
                 {
                     _videoTrackingRecordData = apiResult.Data;
 

@@ -15,6 +15,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using LMS.App.Domain.Enum;
 
 namespace LMS.App.UI.ViewModels.Notification
 {

@@ -18,6 +18,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using LMS.App.Domain.Enum;
 
 namespace LMS.App.UI.ViewModels.Notification
 {

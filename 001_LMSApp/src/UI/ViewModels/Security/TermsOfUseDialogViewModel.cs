@@ -19,6 +19,7 @@ namespace LMS.App.UI.ViewModels.Security
 	using System.Threading;
 	using System.Threading.Tasks;
 	using Xamarin.Forms;
+	using LMS.App.Domain.Enum;
 
 	#endregion Using Directives
 
@@ -194,7 +195,7 @@ namespace LMS.App.UI.ViewModels.Security
 		protected async Task ExecuteInitializePageCommand(CancellationToken cancellationToken)
 		{
 			var operation = await _termsOfUseRemoteService.Get(cancellationToken);
-			if (operation.Status == OperationStatus.Success)
+			if (operation.Status == OperationResultStatus.Success)
 			{
 				this.Title = operation.Data.Title;
 				this.Source = new HtmlWebViewSource
@@ -229,8 +230,10 @@ namespace LMS.App.UI.ViewModels.Security
 		protected async Task ExecuteAcceptCommand(CancellationToken cancellationToken)
 		{
 			var operation = await _termsOfUseRemoteService.Accept(cancellationToken);
-			if (operation.Status == OperationStatus.Success)
+			if (operation.Status == OperationResultStatus.Success)
 			{
+				// Recorded, so the next main-page navigation does not open the terms again.
+				_appContext.Value.TermOfUseIsAccepted = true;
 				await _navigationService.ClearPopupStackAsync();
 			}
 			else

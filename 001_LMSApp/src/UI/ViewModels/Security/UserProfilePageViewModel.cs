@@ -568,7 +568,7 @@ namespace LMS.App.UI.ViewModels.Security
 
             if (refreshAuthenticateResult.Status != Domain.Enum.OperationResultStatus.Success)
             {
-                await _messageService.ValidateOperationStatusAndShowMessage(changePasswordResult.Status,
+                await _messageService.ValidateOperationStatusAndShowMessage(refreshAuthenticateResult.Status,
                     Expressions.DialogGenericTitleWarning,
                     Expressions.UserProfilePageChangePasswordFail);
 

@@ -13,12 +13,13 @@ using LMS.App.Domain.Contracts.Infrastructure.Context;
 using LMS.App.Domain.Enum.Training;
 using LMS.App.DTO.Training;
 using System.Linq;
-using I18N = LMS.App.UI.I18N.Expressions;
 using LMS.App.UI.Views.Training;
 using LMS.App.Infrastructure.MVVM;
 
 namespace LMS.App.UI.ViewModels.Training
 {
+    using I18N = LMS.App.UI.I18N.Expressions;
+
     public class TrainingFilterPageViewModel : BaseViewModel
     {
         private TrainingType? _type;

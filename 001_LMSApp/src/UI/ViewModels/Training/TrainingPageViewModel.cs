@@ -27,6 +27,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using LMS.App.Domain.Enum;
 
 namespace LMS.App.UI.ViewModels.Training
 {

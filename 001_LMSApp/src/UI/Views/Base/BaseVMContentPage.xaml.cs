@@ -164,7 +164,7 @@ namespace LMS.App.UI.Views.Base
         {
             // The bar comes from this page's own Toolbar, so the NavigationPage bar is hidden to
             // avoid showing two.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
             InitializeComponent();
         }
@@ -297,7 +297,7 @@ namespace LMS.App.UI.Views.Base
                     _storedSafeArea = safeArea;
 
                 if (_storedSafeArea != null)
-                    BackgroundColor = (Color)App.Current.Resources["MainColor"];
+                    BackgroundColor = (Color)Xamarin.Forms.Application.Current.Resources["MainColor"];
 
                 if (Padding != _storedSafeArea)
                     Padding = _storedSafeArea;
@@ -435,7 +435,7 @@ namespace LMS.App.UI.Views.Base
                     return new ViewCell { View = itemLayout };
                 });
 
-                ListView itemsView = new ListView();
+                Xamarin.Forms.ListView itemsView = new Xamarin.Forms.ListView();
                 itemsView.ItemTapped += OnSecondaryMenuItemTapped;
                 itemsView.ItemTemplate = itemTemplate;
                 itemsView.ItemsSource = items;
@@ -477,6 +477,48 @@ namespace LMS.App.UI.Views.Base
                 // instead of keeping half-built controls.
                 _secondaryMenuBlocker = null;
                 _secondaryMenu = null;
+            }
+        }
+
+        /// <summary>
+        /// Opens the secondary menu when it is closed and closes it when it is open. The blocker and
+        /// the menu span every row of the page container, so a tap anywhere outside the menu closes
+        /// it.
+        /// </summary>
+        protected async Task UpdateSecondaryMenu()
+        {
+            if (_updatingSecondaryMenu)
+                return;
+
+            _updatingSecondaryMenu = true;
+
+            try
+            {
+                bool containerHasSecondaryMenu = _secondaryMenu != null && _pageContainer.Children.Contains(_secondaryMenu);
+
+                if (containerHasSecondaryMenu)
+                {
+                    _pageContainer.Children.Remove(_secondaryMenu);
+                    _pageContainer.Children.Remove(_secondaryMenuBlocker);
+                }
+                else
+                {
+                    BuildSecondaryMenu();
+
+                    if (_secondaryMenu != null)
+                    {
+                        int rows = Math.Max(1, _pageContainer.RowDefinitions.Count);
+
+                        _pageContainer.Children.Add(_secondaryMenuBlocker, 0, 0);
+                        Grid.SetRowSpan(_secondaryMenuBlocker, rows);
+                        _pageContainer.Children.Add(_secondaryMenu, 0, 0);
+                        Grid.SetRowSpan(_secondaryMenu, rows);
+                    }
+                }
+            }
+            finally
+            {
+                _updatingSecondaryMenu = false;
             }
         }
 

@@ -3,6 +3,9 @@ using System.Threading.Tasks;
 
 namespace LMS.App.Domain.Contracts.Application.App
 {
+    /// <summary>
+    /// Exposes the running app version and whether an update is available or required.
+    /// </summary>
     public interface IVersionService
     {
         Version Current { get; }

@@ -16,7 +16,6 @@ namespace LMS.App.UI.ViewModels.Training.Course
 	using LMS.App.UI.Helpers;
 	using LMS.App.UI.I18N;
 	using LMS.App.UI.Models;
-	using LMS.App.UI.Modals.SimpleInscription;
 	using LMS.App.UI.ViewModels.Base;
 	using LMS.App.UI.Views;
 	using LMS.App.UI.Views.Training;
@@ -29,6 +28,8 @@ namespace LMS.App.UI.ViewModels.Training.Course
 	using System.Threading;
 	using System.Threading.Tasks;
 	using Xamarin.Forms;
+	using LMS.App.Domain.Enum.UI;
+	using LMS.App.Domain.Enum;
 
 	#endregion Using Directives
 
@@ -173,7 +174,7 @@ namespace LMS.App.UI.ViewModels.Training.Course
 			this._trainingTrailRemoteService = trainingTrailRemoteService;
 			this._urlInterceptorFactory = urlInterceptorFactory;
 
-			var mainColor = (Color)Application.Current.Resources["MainColor"];
+			var mainColor = (Color)Xamarin.Forms.Application.Current.Resources["MainColor"];
 			// Each channel is scaled by 1.5 to get a lighter shade. Channels are doubles in 0..1,
 			// so a channel of 0.8 becomes 1.2, which goes past the valid range.
 			this.MainLighterColor = Color.FromRgb(mainColor.R * 1.5, mainColor.G * 1.5, mainColor.B * 1.5);
@@ -329,7 +330,7 @@ namespace LMS.App.UI.ViewModels.Training.Course
 			if (hash != null)
 			{
 				var hashResult = await this._trainingTrailRemoteService.Value.ParseHashValues(hash, cancellationToken);
-				if (hashResult.Status == OperationStatus.Success)
+				if (hashResult.Status == OperationResultStatus.Success)
 				{
 					if (hashResult.Data?.Any() ?? false)
 					{
@@ -395,7 +396,7 @@ namespace LMS.App.UI.ViewModels.Training.Course
 			else if (this.Training.Status == TrainingStatus.WaitingRegister)
 			{
 				var confirmDialog = await _dialogService.ConfirmAsync(Expressions.PageTrainingDetailAlertInscriptionTitle, Expressions.PageTrainingDetailAlertInscriptionSave, "", "");
-				if (confirmDialog.Status == OperationStatus.Success)
+				if (confirmDialog.Status == DialogResultStatus.OK)
 					Device.BeginInvokeOnMainThread(delegate
 					{
 						this.SaveInscriptionCommand.Execute();
@@ -404,7 +405,7 @@ namespace LMS.App.UI.ViewModels.Training.Course
 			else if (this.Training.Status == TrainingStatus.WaitingApproval)
 			{
 				var confirmDialog = await _dialogService.ConfirmAsync(Expressions.PageTrainingDetailAlertInscriptionTitle, Expressions.PageTrainingDetailAlertInscriptionDelete, "", "");
-				if (confirmDialog.Status == OperationStatus.Success)
+				if (confirmDialog.Status == DialogResultStatus.OK)
 					Device.BeginInvokeOnMainThread(delegate
 					{
 						this.DeleteInscriptionCommand.Execute();
@@ -421,7 +422,7 @@ namespace LMS.App.UI.ViewModels.Training.Course
 			var operation = await this._trainingCourseInscriptionRemoteService.Value.SaveAsync(this.Training.Id, this.Training.PreInscriptionType == "class" ? (long?)this.Training.ClassId : null, this.Training.IsWaitingQueue, cancellationToken);
 			// The screen is refreshed only when the call succeeds and reports true. Any other
 			// result leaves the displayed status unchanged.
-			if (operation.Status == OperationStatus.Success && operation.Data)
+			if (operation.Status == OperationResultStatus.Success && operation.Data)
 				await RefreshTrainingData(this.Training.Id, this.Training.ClassId, cancellationToken);
 		}
 
@@ -429,7 +430,7 @@ namespace LMS.App.UI.ViewModels.Training.Course
 		{
 			// The same class-or-course rule as for saving an enrolment applies here.
 			var operation = await this._trainingCourseInscriptionRemoteService.Value.DeleteAsync(this.Training.Id, this.Training.PreInscriptionType == "class" ? (long?)this.Training.ClassId : null, cancellationToken);
-			if (operation.Status == OperationStatus.Success && operation.Data)
+			if (operation.Status == OperationResultStatus.Success && operation.Data)
 				await RefreshTrainingData(this.Training.Id, this.Training.ClassId, cancellationToken);
 		}
 
@@ -459,7 +460,7 @@ namespace LMS.App.UI.ViewModels.Training.Course
 		protected async Task RefreshTrainingData(long courseId, long courseClassId, CancellationToken cancellationToken)
 		{
 			var operation = await this._trainingCourseRemoteService.Value.GetAsync(courseId, courseClassId, cancellationToken);
-			if (operation.Status == OperationStatus.Success && operation.Data != null)
+			if (operation.Status == OperationResultStatus.Success && operation.Data != null)
 			{
 				this.Training = operation.Data;
 				// Each topic is wrapped with its index and its 1-based position. With 3 topics,

@@ -15,6 +15,7 @@ using LMS.App.Domain.Contracts.UI;
 using LMS.App.DTO;
 using LMS.App.DTO.Training.Trail;
 using LMS.App.UI.I18N;
+using LMS.App.Domain.Enum;
 
 namespace LMS.App.UI.ViewModels.Training.Trail
 {
@@ -207,13 +208,13 @@ namespace LMS.App.UI.ViewModels.Training.Trail
                     // Converts a zero-based offset into the page holding it; with pages of 5,
                     // offset 7 gives ceil(8/5) - 1 = page 1, covering offsets 5 to 9.
                     var itemPageIndex = Convert.ToInt32(Math.Ceiling((itemOffset + 1d) / ITEMS_PAGE_COUNT)) - 1;
-                    itemsResult = await _trailItemRemoteService.Value.ListAsync(this.Trail.ClassId, pageIndex: itemPageIndex, pageSize: ITEMS_PAGE_COUNT, cancellationToken: cancellationToken);
+                    itemsResult = await _trailItemRemoteService.Value.ListAsync(this.Trail.ClassId, page: itemPageIndex, count: ITEMS_PAGE_COUNT, cancellationToken: cancellationToken);
                 }
                 else
                 {
                     // Without an offset, the first ten items are loaded from offset 0, two pages'
                     // worth.
-                    itemsResult = await _trailItemRemoteService.Value.ListAsync(this.Trail.ClassId, referenceOffset: 0, pageSize: (ITEMS_PAGE_COUNT * 2), cancellationToken: cancellationToken);
+                    itemsResult = await _trailItemRemoteService.Value.ListAsync(this.Trail.ClassId, page: 0, count: (ITEMS_PAGE_COUNT * 2), cancellationToken: cancellationToken);
                 }
 
                 //validate if operation was success
@@ -328,7 +329,7 @@ namespace LMS.App.UI.ViewModels.Training.Trail
                 var itemPageIndex = Convert.ToInt32(Math.Ceiling((itemOffset + 1d) / ITEMS_PAGE_COUNT)) - 1;
 
                 //request more items according to item offset page
-                var getMoreItemsResult = await _trailItemRemoteService.Value.ListAsync(this.Trail.ClassId, pageIndex: itemPageIndex, pageSize: ITEMS_PAGE_COUNT, cancellationToken: cancellationToken);
+                var getMoreItemsResult = await _trailItemRemoteService.Value.ListAsync(this.Trail.ClassId, page: itemPageIndex, count: ITEMS_PAGE_COUNT, cancellationToken: cancellationToken);
                 if (getMoreItemsResult.Status == OperationResultStatus.Success)
                 {
                     //then assign collection to ui

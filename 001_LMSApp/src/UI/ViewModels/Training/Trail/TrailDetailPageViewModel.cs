@@ -23,6 +23,7 @@ using Prism.Commands;
 using Prism.Navigation;
 using Xamarin.Forms;
 using static LMS.App.Infrastructure.MVVM.NavigationServiceExtensions;
+using LMS.App.Domain.Enum.UI;
 
 namespace LMS.App.UI.ViewModels.Training.Trail
 {
@@ -127,7 +128,7 @@ namespace LMS.App.UI.ViewModels.Training.Trail
             }
         }
 
-        public bool HasGetMoreButton = true;
+        public bool HasGetMoreButton { get; set; } = true;
 
         public TrailDetailPageViewModel(
             Lazy<IConnectivityService> connectivityService,
@@ -405,7 +406,7 @@ namespace LMS.App.UI.ViewModels.Training.Trail
                 var inscriptionAlert = await _dialogService.ConfirmAsync
                     (Expressions.PageTrainingDetailAlertInscriptionTitle, Expressions.PageTrainingDetailAlertInscriptionSave);
 
-                if (inscriptionAlert.Status == OperationResultStatus.Success)
+                if (inscriptionAlert.Status == DialogResultStatus.OK)
                 {
                     // The save is queued on the main thread rather than awaited, so this method
                     // returns before the enrolment is sent.
@@ -423,7 +424,7 @@ namespace LMS.App.UI.ViewModels.Training.Trail
                 var confirmAlert = await _dialogService.ConfirmAsync
                     (Expressions.PageTrainingDetailAlertInscriptionTitle, Expressions.PageTrainingDetailAlertInscriptionDelete);
 
-                if (confirmAlert.Status == OperationResultStatus.Success)
+                if (confirmAlert.Status == DialogResultStatus.OK)
                 {
                     // Like the save, the cancellation is queued on the main thread and not awaited
                     // here.

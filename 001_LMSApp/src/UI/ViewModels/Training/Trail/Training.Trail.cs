@@ -8,11 +8,9 @@ using LMS.App.UI.I18N;
 using LMS.App.UI.Views.Media;
 using LMS.App.UI.Views.Training.Course;
 using LMS.App.UI.Views.Training.Trail;
-using MediaType = LMS.App.Domain.Enum.Media.MediaType;
 using LMS.App.UI.Views.Base;
 using Plugin.DeviceOrientation;
 using Newtonsoft.Json;
-using LMS.App.UI.Views.Player;
 using Prism.Navigation;
 using Prism.Ioc;
 using Prism.Mvvm;
@@ -28,7 +26,6 @@ using System.Threading.Tasks;
 using LMS.App.Domain;
 using LMS.App.Domain.Contracts.Application.Core;
 using LMS.App.Domain.Contracts.DistributedServices.Training.Trail;
-using LMS.App.Domain.Contracts.Infrastructure.Analytics;
 using LMS.App.Domain.Contracts.UI;
 using LMS.App.Domain.Enum;
 using LMS.App.UI.ViewModels.Base;
@@ -38,7 +35,6 @@ using Prism.Commands;
 using LMS.App.Domain.Contracts.Application.Notification;
 using LMS.App.Domain.Enum.Training.Trail;
 using LMS.App.Domain.Contracts.Infrastructure.Context;
-using LMS.App.Infrastructure.ObjectCaching;
 using LMS.App.Infrastructure.MVVM;
 
 namespace LMS.App.UI.ViewModels.Training.Trail
@@ -512,10 +508,10 @@ namespace LMS.App.UI.ViewModels.Training.Trail
                 await OnExecuteInitializePageCommandError(OperationResultStatus.Error);
             }
 
-            // GoBackAsync does not end this method, so the item and orientation steps below still
-            // run after it.
-            if (this.Trail == null)
-                await _navigationService.GoBackAsync();
+            // The error path has already gone back, so a closing page stops here instead of going
+            // back a second time.
+            if (this._closingPageWithError)
+                return;
 
             // Verifica se a página está sendo inicalizada com um Id de item e o recupera
             var trailItemIdValue = this._navigationParameters[ParameterName.TrailItemId];

@@ -236,7 +236,7 @@ namespace LMS.App.UI.ViewModels.Training.Trail
                 // The item is already shown before this call returns. If the status check is not
                 // Success, IsCompleted keeps its current value and nothing is reported.
                 var isCompletedResult = await _trainingTrailItemRemoteService.Value.IsCompletedAsync(classId, itemId, cancellationToken);
-                if (isCompletedResult.Status == Domain.Enum.OperationStatus.Success)
+                if (isCompletedResult.Status == Domain.Enum.OperationResultStatus.Success)
                     IsCompleted = isCompletedResult.Data;
 
                 return;
@@ -265,7 +265,7 @@ namespace LMS.App.UI.ViewModels.Training.Trail
                 I18N.Expressions.DialogGenericTitleWarning,
                 I18N.Expressions.PageTrainingTrailItemInformalCompleteAlertWarn);
 
-            if (result.Status == Domain.Enum.DialogResponse.Positive)
+            if (result.Status == Domain.Enum.UI.DialogResultStatus.OK)
                 Device.BeginInvokeOnMainThread(() => CompleteItemCommand.Execute());
         }
 
@@ -274,7 +274,7 @@ namespace LMS.App.UI.ViewModels.Training.Trail
             var completeResult = await _trainingTrailItemRemoteService.Value.CompleteInformalItemAsync(ClassId, TrailId, ItemId, cancellationToken);
             // Success alone is not enough: the server must also return true in Data. A Success
             // status with false goes to the else branch.
-            if (completeResult.Status == Domain.Enum.OperationStatus.Success && completeResult.Data)
+            if (completeResult.Status == Domain.Enum.OperationResultStatus.Success && completeResult.Data)
             {
                 // IsCompleted is set before the alert is shown, so the bound view already shows
                 // the new state while the dialog is open.

@@ -1,5 +1,4 @@
 using FluentMigrator;
-using FluentMigrator.SQLite;
 using LMS.App.Domain.Enum.Core;
 using System;
 
@@ -38,7 +37,7 @@ namespace LMS.App.Infrastructure.Database.Migrations.Mappings.App
             {
                 Identifier = (int)SettingIdentifier.DownloadOnlyUsingWifi,
                 IdentifierText = SettingIdentifier.DownloadOnlyUsingWifi.ToString(),
-                Type = (int)SettingType.Bool,
+                Type = (int)SettingType.Boolean,
                 Value = true.ToString()
             });
         }

@@ -1,5 +1,4 @@
 using FluentMigrator;
-using FluentMigrator.SQLite;
 
 namespace LMS.App.Infrastructure.Database.Migrations.Mappings.App
 {

@@ -1,5 +1,4 @@
 using FluentMigrator;
-using FluentMigrator.SQLite;
 using System;
 
 namespace LMS.App.Infrastructure.Database.Migrations.Mappings.Media

@@ -1,6 +1,4 @@
 using FluentMigrator;
-using FluentMigrator.SQLite;
-using LMS.App.Infrastructure.Database.Migrations.Mappings.Secutiry;
 
 namespace LMS.App.Infrastructure.Database.Migrations.Mappings.Core.Menu
 {

@@ -1,0 +1,7 @@
+namespace LMS.App.DTO.Core
+{
+    public class SegmentDTO
+    {
+        public int SegmentId { get; set; }
+    }
+}
