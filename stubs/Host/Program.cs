@@ -6,7 +6,7 @@ using System;
 
 namespace LMS.Host
 {
-    public static class Program
+    internal static class Program
     {
         public static int Main(string[] args)
         {

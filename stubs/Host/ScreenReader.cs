@@ -51,7 +51,8 @@ namespace LMS.Host
         }
 
         /// <summary>
-        /// Every page on screen, bottom first: the main page's chain, the modal pages' chains, the popups.
+        /// Every page on screen, bottom first: the main page's chain, the modal pages' chains, the
+        /// popups; a page hosted in another comes just before its host.
         /// </summary>
         public static List<Page> Screen(Application app)
         {
@@ -63,7 +64,55 @@ namespace LMS.Host
             foreach (var modal in app.MainPage.Navigation.ModalStack)
                 pages.AddRange(Chain(modal));
             pages.AddRange(PopupNavigation.Instance.PopupStack);
-            return pages;
+            return pages.SelectMany(p => Hosted(p).Append(p)).ToList();
+        }
+
+        /// <summary>
+        /// The pages a page shows inside itself (a FragmentPage's page), each before its host.
+        /// </summary>
+        private static IEnumerable<Page> Hosted(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+            {
+                if (child is Page)
+                    continue;
+                if (child is LMS.App.UI.Components.FragmentPage fragment && fragment.Content != null)
+                {
+                    foreach (var page in Hosted(fragment.Content))
+                        yield return page;
+                    yield return fragment.Content;
+                }
+                foreach (var page in Hosted(child))
+                    yield return page;
+            }
+        }
+
+        /// <summary>
+        /// The binding contexts of the items a bindable layout on screen shows for this source, top
+        /// page first; null when no layout shows it.
+        /// </summary>
+        public static IList ShownItems(Application app, IEnumerable source)
+        {
+            foreach (var page in Enumerable.Reverse(Screen(app)))
+            {
+                var layout = Layouts(page).FirstOrDefault(l => ReferenceEquals(BindableLayout.GetItemsSource(l), source));
+                if (layout != null)
+                    return layout.Children.Select(c => c.BindingContext).ToList();
+            }
+            return null;
+        }
+
+        private static IEnumerable<Layout<View>> Layouts(Element element)
+        {
+            if (element is Layout<View> layout)
+                yield return layout;
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+            {
+                if (child is Page)
+                    continue;
+                foreach (var found in Layouts(child))
+                    yield return found;
+            }
         }
 
         /// <summary>

@@ -17,6 +17,12 @@ namespace LMS.Host
 
         private static readonly Regex INDEX = new Regex(@"\[(?<key>[^\]]*)\]");
 
+        /// <summary>
+        /// The items a list on screen shows for a source, or null when none shows it: a query
+        /// builds new items at each enumeration, and the user taps the ones shown.
+        /// </summary>
+        public static Func<IEnumerable, IList> ShownItems { get; set; }
+
         public static PropertyInfo FindProperty(object target, string name) =>
             target?.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
                   .FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0);
@@ -86,7 +92,7 @@ namespace LMS.Host
                 case IList list:
                     return list[int.Parse(key, CultureInfo.InvariantCulture)];
                 case IEnumerable items:
-                    return items.Cast<object>().ElementAt(int.Parse(key, CultureInfo.InvariantCulture));
+                    return (ShownItems?.Invoke(items) ?? items.Cast<object>().ToList())[int.Parse(key, CultureInfo.InvariantCulture)];
                 default:
                     throw new ArgumentException($"{value?.GetType().Name ?? "null"} can't be indexed");
             }

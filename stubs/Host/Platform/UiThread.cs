@@ -55,11 +55,26 @@ namespace LMS.Host.Platform
         /// </summary>
         public long QuietMilliseconds => Pending > 0 ? 0 : _clock.ElapsedMilliseconds - Interlocked.Read(ref _lastActivity);
 
+        /// <summary>
+        /// Work posted after <see cref="Stop"/> is dropped.
+        /// </summary>
         public override void Post(SendOrPostCallback d, object state)
         {
             Interlocked.Increment(ref _pending);
-            _queue.Add((d, state));
+            try
+            {
+                _queue.Add((d, state));
+            }
+            catch (InvalidOperationException)
+            {
+                Interlocked.Decrement(ref _pending);
+            }
         }
+
+        /// <summary>
+        /// Ends the thread once the queued work has run.
+        /// </summary>
+        public void Stop() => _queue.CompleteAdding();
 
         public override void Send(SendOrPostCallback d, object state)
         {

@@ -10,14 +10,23 @@ namespace LMS.App.Tests.Infrastructure
     /// <summary>
     /// The installed version is that of the running App's assembly; the latest one is given here.
     /// </summary>
-    public class VersionServiceTests
+    public class VersionServiceTests : IDisposable
     {
-        static VersionServiceTests()
+        public VersionServiceTests()
         {
-            // An App object without its start-up, only so that the installed version can be read.
+            // An App object without its start-up, only so that the installed version can be read;
+            // it is removed again after each test.
             if (Xamarin.Forms.Application.Current == null)
             {
                 Xamarin.Forms.Application.Current = (Xamarin.Forms.Application)RuntimeHelpers.GetUninitializedObject(typeof(TestApp));
+            }
+        }
+
+        public void Dispose()
+        {
+            if (Xamarin.Forms.Application.Current is TestApp)
+            {
+                Xamarin.Forms.Application.Current = null;
             }
         }
 

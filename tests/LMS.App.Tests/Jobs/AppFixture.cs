@@ -45,6 +45,17 @@ namespace LMS.App.Tests.Jobs
             return Host.Run("tap UserLoginCommand");
         }
 
+        /// <summary>
+        /// Closes the app and starts it again on the same server and data folder; returns what the
+        /// start printed.
+        /// </summary>
+        public string Restart()
+        {
+            Host.Dispose();
+            Host = new PhoneHost();
+            return Host.Start();
+        }
+
         public string Run(params string[] commands) => string.Concat(commands.Select(Host.Run));
 
         public void Dispose()

@@ -1158,7 +1158,7 @@ namespace LMS.App.UI.I18N {
         }
         
         /// <summary>
-        ///   Consulta uma cadeia de caracteres localizada semelhante a em.
+        ///   Consulta uma cadeia de caracteres localizada semelhante a em {0}.
         /// </summary>
         public static string PageMediaViewCategory {
             get {

@@ -173,7 +173,8 @@ namespace LMS.App.UI.ViewModels.Home
             if (dialogResult.Status != DialogResultStatus.OK || string.IsNullOrWhiteSpace(dialogResult.Data))
                 return;
 
-            var result = await _platformService.Value.SetByUrlAsync(dialogResult.Data, cancellationToken);
+            // The prompt's navigation cancelled the command's token, so a fresh one is taken.
+            var result = await _platformService.Value.SetByUrlAsync(dialogResult.Data, CancellationToken);
 
             await NavigateToLoginOrShowMessage(result.Status, result.Data);
         }

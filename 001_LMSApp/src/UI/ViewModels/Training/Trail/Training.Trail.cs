@@ -433,16 +433,18 @@ namespace LMS.App.UI.ViewModels.Training.Trail
         {
             base.OnNavigatedTo(parameters);
 
-            // This runs on every navigation to the page, including returns from dialogs and web
-            // views. The initializer itself decides what to reload.
+            // Verifica se o parametro indica fechamento de modal (the base keeps the page's own
+            // parameters then, so only the incoming ones tell)
+            if (parameters[ParameterName.DialogClosed] != null && (bool)parameters[ParameterName.DialogClosed])
+                return;
+
+            // This runs on every other navigation to the page, including returns from web views.
+            // The initializer itself decides what to reload.
             InitializePageCommand.Execute();
         }
 
         protected async Task ExecuteInitializePageCommand(CancellationToken cancellationToken)
         {
-            // Verifica se o parametro indica fechamento de modal
-            if (this._navigationParameters[ParameterName.DialogClosed] != null && (bool)this._navigationParameters[ParameterName.DialogClosed])
-                return;
 
             // Verifica se a página está sendo inicalizada com um Hash
             var hash = this._navigationParameters["hash"] as string;

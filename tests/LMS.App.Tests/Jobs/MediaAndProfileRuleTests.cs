@@ -1,0 +1,67 @@
+using System.Linq;
+using Xunit;
+
+namespace LMS.App.Tests.Jobs
+{
+    /// <summary>
+    /// The rules the media and profile jobs rest on: a comment like toggles, a media item without
+    /// a name is never sent, a new password must match its confirmation.
+    /// </summary>
+    [Collection("Host")]
+    public class MediaAndProfileRuleTests
+    {
+        private readonly AppFixture _app;
+
+        public MediaAndProfileRuleTests(AppFixture app) { _app = app; }
+
+        [Fact]
+        public void J15_CommentLike_TogglesOnTheServer()
+        {
+            _app.SignIn();
+            var comments = _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[3]", "tap CloseModalCommand",
+                                    "tap TabMenuCommand MediaViewPageMenuButtons[1]", "show");
+            Assert.Matches(@"label: Muito útil para começar\.\r?\n.*\r?\n  button: \[Curtir\]", comments);
+
+            var liked = _app.Run("tap LikeCommentCommand Comments[0]", "show");
+            Assert.Matches(@"label: Muito útil para começar\.\r?\n.*\r?\n  button: \[Descurtir\]", liked);
+            lock (_app.State.Lock)
+                Assert.Contains(1, _app.State.Comments.Single(c => c.CommentId == 2).LikedBy);
+
+            var unliked = _app.Run("tap LikeCommentCommand Comments[0]", "show");
+            Assert.Matches(@"label: Muito útil para começar\.\r?\n.*\r?\n  button: \[Curtir\]", unliked);
+            lock (_app.State.Lock)
+                Assert.Empty(_app.State.Comments.Single(c => c.CommentId == 2).LikedBy);
+        }
+
+        [Fact]
+        public void J16_EmptyMediaName_KeepsSendOffAndUploadsNothing()
+        {
+            var picture = MediaAndProfileTests.Picture();
+            _app.SignIn();
+            var create = _app.Run("tap ItemTappedCommand MenuItems[2]", "pick " + picture, "tap TakePhotoCommand", "set Description Sem nome", "show");
+            Assert.Contains("page: MediaCreatePage", create);
+            Assert.Contains("button: [Enviar] (disabled)", create);
+
+            Assert.Contains("the command can't run now", _app.Run("tap SaveAndSendMediaCommand"));
+            lock (_app.State.Lock)
+            {
+                Assert.Equal(6, _app.State.Media.Count);
+                Assert.Empty(_app.State.Uploads);
+            }
+        }
+
+        [Fact]
+        public void J19_NewPasswordNotMatchingConfirmation_IsRefusedAndServerPasswordUnchanged()
+        {
+            _app.SignIn();
+            var mismatch = _app.Run("tap NavigateToUserProfilePageCommand", "set CurrentPassword Senha2024",
+                                    "set NewPassword Nova2025x", "set NewPasswordConfirmation Nova2025y", "show");
+            Assert.Contains("label: As senhas não conferem!", mismatch);
+            Assert.Contains("button: [Trocar senha] (disabled)", mismatch);
+
+            Assert.Contains("the command can't run now", _app.Run("tap ChangePasswordCommand"));
+            lock (_app.State.Lock)
+                Assert.Equal(AppFixture.PASSWORD, _app.State.Users.Single(u => u.Login == AppFixture.LOGIN).Password);
+        }
+    }
+}

@@ -1,0 +1,139 @@
+using System.Linq;
+using LmsServer;
+using Xunit;
+
+namespace LMS.App.Tests.Jobs
+{
+    /// <summary>
+    /// The rules, branches and error paths the training jobs (J8-J13) rest on, signed in as
+    /// ana.souza (user 1).
+    /// </summary>
+    [Collection("Host")]
+    public class TrainingRulesTests
+    {
+        private const int ANA = 1;
+
+        private readonly AppFixture _app;
+
+        public TrainingRulesTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public void J8_GetMore_LoadsTheNextPageOfTrainings()
+        {
+            _app.SignIn();
+            lock (_app.State.Lock)
+            {
+                foreach (var id in new[] { 121, 122, 123 })
+                    _app.State.Courses.Add(new CourseData { Id = id, Type = 2, Name = "Curso extra " + id, CategoryId = 1, ClassId = id + 10, ClassName = "Turma extra", PreInscriptionType = "class" });
+            }
+
+            var first = _app.Run("tap ItemTappedCommand MenuItems[1]", "show");
+            Assert.Contains("vm: Items = 6 [", first);
+            Assert.Contains("button: [Carregar mais]", first);
+            var more = _app.Run("tap GetMoreButtonCommand", "show");
+            Assert.Contains("vm: Items = 7 [", more);
+            Assert.Contains("label: Curso extra 123", more);
+            Assert.DoesNotContain("button: [Carregar mais]", more);
+        }
+
+        [Fact]
+        public void J9_CourseWithoutApproval_EnrolsStraightInAndOpensTheClassroom()
+        {
+            _app.SignIn();
+            var confirm = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap OpenTrainingCommand Items[1]", "tap HeaderActionCommand");
+            Assert.Contains("popup: ConfirmDialog | INSCRIÇÃO | Deseja realmente fazer a inscrição?", confirm);
+            Assert.Contains("button: [Acessar]", _app.Run("choose CONFIRMAR", "show"));
+            lock (_app.State.Lock)
+            {
+                Assert.Equal(2, _app.State.FindUserTraining(ANA, 102).Status);
+                Assert.Equal(112, _app.State.EnrolmentEvents.Single(x => x.UserId == ANA && x.TrainingId == 102).ClassId);
+            }
+            Assert.Contains("/App/Student/Training/Classroom/102/112 (200", _app.Run("tap HeaderActionCommand"));
+        }
+
+        [Fact]
+        public void J9_CourseWithPendingPrerequisites_OpensThePrerequisitesInsteadOfEnrolling()
+        {
+            _app.SignIn();
+            lock (_app.State.Lock)
+                _app.State.UserTrainings.Remove(_app.State.FindUserTraining(ANA, 101));
+
+            var course = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap OpenTrainingCommand Items[1]", "show");
+            Assert.Contains("page: CourseDetailPage \"Proteção de dados pessoais\"", course);
+            var prerequisites = _app.Run("tap HeaderActionCommand", "show");
+            Assert.DoesNotContain("ConfirmDialog", prerequisites);
+            Assert.Contains("page: TrainingPrerequisitesPage", prerequisites);
+            Assert.Contains("label: Segurança da informação", prerequisites);
+            lock (_app.State.Lock)
+                Assert.Null(_app.State.FindUserTraining(ANA, 102));
+        }
+
+        [Fact]
+        public void J10_GetMore_LoadsTheNextItemsOfAStep()
+        {
+            _app.SignIn();
+            lock (_app.State.Lock)
+            {
+                var trail = _app.State.Trails.Single(x => x.Id == 301);
+                foreach (var id in Enumerable.Range(3301, 8))
+                    trail.Steps[1].Items.Add(new TrailItemData { Id = id, Type = 10, Name = "Atividade extra " + id, StepId = 3102, Offset = trail.Items.Count() });
+            }
+
+            var step = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[0]",
+                                "tap ToggleTrailStepMenuCommand TrailSteps[1]", "show");
+            Assert.Contains("label: Atividade extra 3307", step);
+            Assert.DoesNotContain("label: Atividade extra 3308", step);
+            Assert.Contains("button: [Carregar mais]", step);
+            var more = _app.Run("tap GetMoreButtonCommand TrailSteps[1]", "show");
+            Assert.Contains("label: Atividade extra 3308", more);
+            Assert.DoesNotContain("button: [Carregar mais]", more);
+        }
+
+        [Fact]
+        public void J11_LockedItemInThePicker_ShowsTheServerReasonAndStays()
+        {
+            _app.SignIn();
+            var picker = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[0]",
+                                  "tap HeaderActionCommand", "tap OpenTrailItemMenuCommand", "show");
+            Assert.Contains("popup: TrailDetailDialog", picker);
+            var locked = _app.Run("tap SelectItemCommand Items[4].Data", "show");
+            Assert.Contains("popup: AlertDialog | AVISO | Conclua antes: Manual do colaborador.", locked);
+            Assert.Contains("page: AlertDialog", locked);
+            Assert.Contains("popups: TrailDetailDialog > AlertDialog", locked);
+        }
+
+        [Fact]
+        public void J12_ItemWithPendingPrerequisite_OpensThePrerequisitesPage()
+        {
+            _app.SignIn();
+            var prerequisites = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[0]",
+                                         "tap ToggleTrailStepMenuCommand TrailSteps[1]", "tap OpenTrainingTrailStepItemCommand TrailSteps[1].Items[1].Data", "show");
+            Assert.Contains("page: TrainingPrerequisitesPage", prerequisites);
+            Assert.Contains("label: Manual do colaborador", prerequisites);
+            Assert.DoesNotContain("TrailItemPage", prerequisites);
+        }
+
+        [Fact]
+        public void J13_UnknownQrClass_ShowsTheServersMessageAndRecordsNothing()
+        {
+            _app.SignIn();
+            var answer = _app.Run("tap PageButtonCommand ToolbarItems[2].CommandParameter", "tap EnterCodeManuallyCommand", "set InputText 0.7777.9001", "choose CONFIRMAR");
+            Assert.Contains("popup: AlertDialog | ERRO | Turma 7777 não encontrada.", answer);
+            lock (_app.State.Lock)
+                Assert.Empty(_app.State.Attendance);
+        }
+
+        [Fact]
+        public void J13_TypedCodeNotOfTheForm0ClassTopic_IsRefusedWithoutAsking()
+        {
+            _app.SignIn();
+            var answer = _app.Run("tap PageButtonCommand ToolbarItems[2].CommandParameter", "tap EnterCodeManuallyCommand", "set InputText 5001.9001", "choose CONFIRMAR");
+            Assert.Contains("popup: AlertDialog | ERRO | Token invalido", answer);
+            lock (_app.State.Lock)
+                Assert.Empty(_app.State.Attendance);
+        }
+    }
+}
