@@ -1,8 +1,10 @@
 // Stands in for the Android head's renderer of the app's WebView (LMS.App.UI.Components.WebView):
 // a web view on screen loads its address over HTTP with the web view's cookies, then reports the
-// page loaded (NavigatedCommand, PageTitle) or the failure, as the phone's web view client does.
+// page loaded (NavigatedCommand, PageTitle) or the failure, as the phone's web view client does;
+// a link tapped in it (the Host's `link`) goes to its NavigatingCommand first.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
@@ -38,6 +40,28 @@ namespace LMS.Host.Droid
             foreach (var page in pages)
                 Find(page);
         }
+
+        /// <summary>
+        /// A link tapped in the top web view on screen: its NavigatingCommand decides first, as the
+        /// phone's web view client asks; a navigation it doesn't cancel loads in that web view.
+        /// Runs on the UI thread; false when no web view is on screen.
+        /// </summary>
+        public bool Follow(IEnumerable<Page> pages, string url)
+        {
+            var webView = pages.Reverse().Select(WebViewIn).FirstOrDefault(w => w != null);
+            if (webView == null)
+                return false;
+
+            var info = new WebViewNavigatingInfo { Url = url };
+            webView.NavigatingCommand?.Execute(info);
+            if (!info.Cancel)
+                webView.Source = url;
+            return true;
+        }
+
+        private static WebView WebViewIn(Element element) =>
+            element as WebView
+            ?? ((IElementController)element).LogicalChildren.Where(c => !(c is Page)).Select(WebViewIn).FirstOrDefault(w => w != null);
 
         private void Find(Element element)
         {

@@ -108,10 +108,15 @@ namespace LMS.App.Tests.Jobs
             _app.SignIn();
             Assert.Contains("popup: PromptDialog | PESQUISAR", _app.Run("tap SearchButtonCommand"));
 
-            var results = _app.Run("set InputText segurança", "choose Pesquisar");
+            var results = _app.Run("set InputText boas-vindas", "choose Pesquisar");
             Assert.Contains("popup closed: PromptDialog", results);
-            Assert.Contains("/App/Student/Search?term=segurança (200, \"Pesquisa\")", results);
+            Assert.Contains("/App/Student/Search?term=boas-vindas (200, \"Pesquisa\")", results);
             Assert.Contains("page: WebViewPage", _app.Run("show"));
+
+            // The media result's link opens the native media view.
+            var media = _app.Run("link " + ServerUrl() + "/lms/demo/media/view/modal/1", "show");
+            Assert.Contains("navigated: /MasterDetailPage/NavigationPage/WebViewPage/MediaViewPage", media);
+            Assert.Contains("label: Mensagem da diretoria para quem chega.", media);
         }
 
         [Fact]
