@@ -113,6 +113,10 @@ namespace LmsServer
                 var user = CurrentUser(context);
                 lock (state.Lock)
                 {
+                    // Only a user allowed to create media may (the same permission the app asks for).
+                    if (!user.Permissions.Contains("PermitirCriacaoMidiasDigitais"))
+                        return Forbidden();
+
                     var typeName = Str(Prop(Prop(entity, "Type"), "Name"));
                     var type = state.MediaTypes.FirstOrDefault(x => x.Name == typeName)
                         ?? state.MediaTypes.FirstOrDefault(x => x.Name == (upload?.ContentType.StartsWith("video") == true ? "Vídeo" : upload != null ? "Imagem" : "Link"));

@@ -51,6 +51,25 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
+        public void J16_RefusedUpload_ShowsTheErrorAndASecondSendUploadsTheSameFile()
+        {
+            var picture = MediaAndProfileTests.Picture();
+            _app.SignIn();
+            _app.Run("tap ItemTappedCommand MenuItems[2]", "pick " + picture, "tap TakePhotoCommand", "set Name Foto recusada");
+            lock (_app.State.Lock)
+                _app.State.Users.Single(u => u.UserId == 1).Permissions.Remove("PermitirCriacaoMidiasDigitais");
+            var refused = _app.Run("tap SaveAndSendMediaCommand");
+            Assert.Contains("popup: AlertDialog", refused);
+            Assert.DoesNotContain("Salvo com sucesso!", refused);
+
+            lock (_app.State.Lock)
+                _app.State.Users.Single(u => u.UserId == 1).Permissions.Add("PermitirCriacaoMidiasDigitais");
+            Assert.Contains("popup: AlertDialog | Salvo com sucesso!", _app.Run("choose OK", "tap SaveAndSendMediaCommand"));
+            lock (_app.State.Lock)
+                Assert.Equal(System.IO.File.ReadAllBytes(picture), _app.State.Uploads.Single(u => u.Name == _app.State.Media.Single(m => m.Name == "Foto recusada").Upload).Content);
+        }
+
+        [Fact]
         public void J19_NewPasswordNotMatchingConfirmation_IsRefusedAndServerPasswordUnchanged()
         {
             _app.SignIn();

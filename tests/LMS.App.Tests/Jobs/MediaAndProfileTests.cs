@@ -128,7 +128,9 @@ namespace LMS.App.Tests.Jobs
         {
             var picture = Picture();
             _app.SignIn();
-            _app.Run("tap ItemTappedCommand MenuItems[2]", "pick " + picture);
+            // Gallery, photo and, as the server allows ana.souza video uploads, record video.
+            Assert.Contains("vm: FloatingActionButtons = 3 [", _app.Run("tap ItemTappedCommand MenuItems[2]", "show"));
+            _app.Run("pick " + picture);
             Assert.Contains("action sheet: Selecionar", _app.Run("tap PickFileFromGalleryCommand"));
             Assert.Contains("navigated: /MasterDetailPage/NavigationPage/MediaPage/MediaCreatePage", _app.Run("choose Imagem"));
 
@@ -223,10 +225,12 @@ namespace LMS.App.Tests.Jobs
             Assert.Contains("popup: UserProfileChangePhotoDialog", _app.Run("pick " + picture, "tap CropImageCommand"));
             Assert.Contains("navigated: /MasterDetailPage/NavigationPage/UserProfilePage/ImageCropperPage", _app.Run("tap SelectFromGalleryCommand"));
 
-            // The phone's cropper hands over the crop of the whole 100 x 100 picture when the user finishes.
+            // The phone's cropper is asked for the profile's 100 x 100 and hands over the crop of the
+            // whole 100 x 100 picture when the user finishes.
             var cropped = _app.Host.OnUiThread(() =>
             {
                 var cropper = Descendants(_app.Host.CurrentPage).OfType<ImageCropper>().Single();
+                Assert.Equal((100, 100), (cropper.CroppedWidth, cropper.CroppedHeight));
                 var bytes = new MemoryStream();
                 cropper.Source.CopyTo(bytes);
                 cropper.Command.Execute(bytes.ToArray());

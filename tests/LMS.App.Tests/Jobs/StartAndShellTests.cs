@@ -69,8 +69,9 @@ namespace LMS.App.Tests.Jobs
             lock (_app.State.Lock)
                 Assert.True(_app.State.Users.Single(x => x.Login == "bruno.lima").TermsAccepted);
 
-            var again = _app.Run("tap LogoutCommand", "choose Sim", "set Password Trilha77x", "tap UserLoginCommand");
-            Assert.Contains("navigated: /MasterDetailPage/NavigationPage/WebViewPage", again);
+            // The next main-page navigation of the session (here, to the offline home) doesn't ask again.
+            var again = _app.Run("offline", "choose Continuar offline");
+            Assert.Contains("navigated: /MasterDetailPage/NavigationPage/HomePage", again);
             Assert.DoesNotContain("TermsOfUseDialog", again);
         }
 
