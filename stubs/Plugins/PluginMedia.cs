@@ -25,16 +25,21 @@ namespace Plugin.Media.Abstractions
             Path = path;
         }
 
+        private bool _disposed;
+
         public string Path { get; }
 
-        /// <summary>Opens a new stream over the file.</summary>
+        /// <summary>Opens a new stream over the file, until the file is disposed.</summary>
         public Stream GetStream()
         {
+            if (_disposed)
+                throw new ObjectDisposedException(nameof(MediaFile));
             return File.OpenRead(Path);
         }
 
         public void Dispose()
         {
+            _disposed = true;
         }
     }
 }
