@@ -4,8 +4,9 @@ using Xunit;
 namespace LMS.App.Tests.Jobs
 {
     /// <summary>
-    /// The rules the media and profile jobs rest on: a comment like toggles, a media item without
-    /// a name is never sent, a new password must match its confirmation.
+    /// The rules the media and profile jobs rest on: no media creation inside a class, a comment
+    /// like toggles, a media item without a name is never sent, a new password must match its
+    /// confirmation.
     /// </summary>
     [Collection("Host")]
     public class MediaAndProfileRuleTests
@@ -31,6 +32,17 @@ namespace LMS.App.Tests.Jobs
             Assert.Matches(@"label: Muito útil para começar\.\r?\n.*\r?\n  button: \[Curtir\]", unliked);
             lock (_app.State.Lock)
                 Assert.Empty(_app.State.Comments.Single(c => c.CommentId == 2).LikedBy);
+        }
+
+        [Fact]
+        public void J14_ClassContext_HasNoMediaCreation()
+        {
+            _app.SignIn();
+
+            var media = _app.Run("link " + System.Environment.GetEnvironmentVariable("LMS_PLATFORM_URL") + "/lms/demo/media/home/modal?class=115", "show");
+
+            Assert.Contains("vm: ContextClass = TrainingClassDTO{Name=\"Turma sala 3\"}", media);
+            Assert.Contains("vm: IsMediaCreationActive = False", media);
         }
 
         [Fact]

@@ -55,6 +55,11 @@ namespace LMS.App.Tests.Jobs
             Assert.Contains("page: MediaCategoryPage \"Institucional\"", category);
             Assert.Contains("vm: ChildCategories = 1 [CategoryDTO{Name=\"Boas-vindas\"}]", category);
             Assert.Contains("vm: Medias = 4 ", category);
+            Assert.Matches(@"label: Mapa do campus\r?\n  label: Imagem\r?\n  label: Vídeo", category);
+
+            // A media item downloaded from the category keeps its mark there.
+            var marked = _app.Run("tap SelectMediaCommand Medias[0]", "choose Baixar", "back", "show");
+            Assert.Matches(@"label: Mapa do campus\r?\n  label: Imagem\r?\n  label: \[\[fa-download\]\]", marked);
         }
 
         [Fact]

@@ -6,8 +6,8 @@ namespace LMS.App.Tests.Jobs
 {
     /// <summary>
     /// The rules and branches the start and shell jobs rest on: the update gate, the automatic
-    /// sign-in, the sign-in's checks, the terms' rejection, the search's minimum and the logout's
-    /// confirmation, the platform address check.
+    /// sign-in, the sign-in's checks, the terms' rejection, links to a course or trail, the search's
+    /// trail result and minimum, the logout's confirmation, the platform address check.
     /// </summary>
     [Collection("Host")]
     public class StartAndShellRuleTests
@@ -87,6 +87,30 @@ namespace LMS.App.Tests.Jobs
             lock (_app.State.Lock)
                 Assert.False(_app.State.Users.Single(x => x.Login == "bruno.lima").TermsAccepted);
             Assert.Contains("navigated: /NavigationPage/LoginPage", _app.Restart());
+        }
+
+        [Fact]
+        public void J5_MainShell_LinksToACourseOrTrailByIdOpenTheirPages()
+        {
+            _app.SignIn();
+            var details = Environment.GetEnvironmentVariable("LMS_PLATFORM_URL") + "/App/Student/Training/Panel/Details?training=";
+
+            Assert.Contains("navigated: /MasterDetailPage/NavigationPage/WebViewPage/CourseDetailPage", _app.Run("link " + details + "1|101|111"));
+            Assert.Contains("page: CourseDetailPage \"Segurança da informação\"", _app.Run("show"));
+            Assert.Contains("navigated: /MasterDetailPage/NavigationPage/WebViewPage/TrailDetailPage", _app.Run("back", "link " + details + "3|301|311"));
+            Assert.Contains("page: TrailDetailPage \"Integração de novos colaboradores\"", _app.Run("show"));
+        }
+
+        [Fact]
+        public void J6_Search_ATrailResultOpensTheTrailPage()
+        {
+            _app.SignIn();
+            Assert.Contains("/App/Student/Search?term=vendas (200", _app.Run("tap SearchButtonCommand", "set InputText vendas", "choose Pesquisar"));
+
+            var hash = Uri.EscapeDataString(LmsServer.Program.BuildHash(new System.Collections.Generic.Dictionary<string, int> { ["classId"] = 312 }));
+            var trail = _app.Run("link " + Environment.GetEnvironmentVariable("LMS_PLATFORM_URL") + "/App/Student/Training/TrailDetail?hash=" + hash, "show");
+            Assert.Contains("navigated: /MasterDetailPage/NavigationPage/WebViewPage/TrailDetailPage", trail);
+            Assert.Contains("page: TrailDetailPage \"Trilha de vendas\"", trail);
         }
 
         [Fact]

@@ -144,10 +144,9 @@ namespace LMS.App.Tests.Jobs
             Assert.DoesNotContain("Pesquisar", _app.Run("show"));        // no search while offline
 
             Assert.Contains("popup: ConnectionChangeDialog | Todas mídias estão disponíveis | [Continuar online]", _app.Run("online"));
-            var online = _app.Run("choose Continuar online");
-            Assert.Contains("popup closed: ConnectionChangeDialog", online);
-            Assert.DoesNotContain("navigated:", online);
+            Assert.Contains("popup closed: ConnectionChangeDialog", _app.Run("choose Continuar online"));
             Assert.Contains("ToolbarMenuItem{Text=\"Pesquisar\"}", _app.Run("show"));
+            Assert.Contains("navigated: /MasterDetailPage/NavigationPage/TrainingPage", _app.Run("tap ItemTappedCommand MenuItems[1]"));
         }
 
         [Fact]

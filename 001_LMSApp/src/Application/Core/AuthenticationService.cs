@@ -338,9 +338,8 @@ namespace LMS.App.Application.Core
         protected virtual void BuildAndInjectCookies()
         {
             var originCookies = new List<Cookie>();
-            // Every domain that has cookies but no Origin cookie gets Origin=App. Duplicate
-            // domains are harmless, because the check runs against the same collection.
-            foreach (var domain in _appContext.Value.Cookies.Select(x => x.Domain))
+            // Every domain that has cookies but no Origin cookie gets one Origin=App.
+            foreach (var domain in _appContext.Value.Cookies.Select(x => x.Domain).Distinct())
             {
                 if (!_appContext.Value.Cookies.Any(x => x.Domain == domain && x.Name == ORIGIN_COOKIE))
                     originCookies.Add(new Cookie(ORIGIN_COOKIE, "App", "/", domain));

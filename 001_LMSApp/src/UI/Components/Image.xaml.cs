@@ -531,13 +531,12 @@ namespace LMS.App.UI.Components
         }
 
         /// <summary>
-        /// Swaps in the bundled fallback SVG. It does not set IsSvg, so the SVG view is used only
-        /// if the failed source was already an SVG; otherwise the bitmap view receives the
-        /// fallback.
+        /// Swaps in the bundled fallback SVG, shown by the SVG view.
         /// </summary>
         protected void UpdateSourceToFallback()
         {
             IsDefaultFallback = true;
+            IsSvg = true;
             // The string converts implicitly to an ImageSource, which is treated as a file name.
             SourceImage = "icon_fallback.svg";
             // The fallback always uses 60x60, whatever size the caller requested, and these values

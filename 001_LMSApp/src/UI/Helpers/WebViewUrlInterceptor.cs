@@ -508,7 +508,7 @@ namespace LMS.App.UI.Helpers
                         return;
                     }
 
-                    if (NativePage.FullName == typeof(CourseDetailPage).FullName && UrlQuery.AllKeys.Contains("hash"))
+                    if (NativePage.FullName == typeof(CourseDetailPage).FullName)
                     {
                         if (UrlQuery.AllKeys.Contains("hash"))
                         {
@@ -544,7 +544,7 @@ namespace LMS.App.UI.Helpers
 
                             return;
                         }
-                        else if (NativePage.FullName == typeof(TrailDetailPage).FullName && UrlQuery.AllKeys.Contains("hash"))
+                        else if (NativePage.FullName == typeof(TrailDetailPage).FullName)
                         {
                             if (UrlQuery.AllKeys.Contains("hash"))
                             {

@@ -15,8 +15,9 @@ namespace LMS.App.UI.ViewModels.Helper
 {
     /// <summary>
     /// Popup shown when the device goes online or offline. It reads the offline parameters the
-    /// page below sent (see BaseViewModel.NavigateToConnectionChangeDialog): online, or offline on
-    /// a page that supports it, the page is kept; otherwise the offline page is opened.
+    /// page below sent (see BaseViewModel.NavigateToConnectionChangeDialog): online, that page is
+    /// rebuilt; offline on a page that supports it, the page is kept; otherwise the offline page is
+    /// opened.
     /// </summary>
     public class ConnectionChangeDialogViewModel : BasePopupNonGenericViewModel
     {
@@ -114,6 +115,8 @@ namespace LMS.App.UI.ViewModels.Helper
         protected override void InitializeOfflineParameters(INavigationParameters parameters)
         {
             _currentPageSupportsOffline = parameters.GetValue<bool>("_currentPageSupportsOffline");
+            _currentPageType = parameters.GetValue<Type>("_currentPageType");
+            _currentPageParameters = parameters.GetValue<NavigationParameters>("_currentPageParameters");
             _offlinePageType = parameters.GetValue<Type>("_offlinePageType");
             _offlinePageParameters = parameters.GetValue<NavigationParameters>("_offlinePageParameters");
         }
@@ -136,12 +139,15 @@ namespace LMS.App.UI.ViewModels.Helper
         #region Methods
 
         /// <summary>
-        /// No "dialogClosed" is sent back, so the page below runs its navigation again and
-        /// rebuilds its toolbar for the new connection state.
+        /// The page below is built again on a cleared stack, so it and the shell's menu load for
+        /// the new connection state.
         /// </summary>
         private async Task ExecuteKeepOnlineCommand(CancellationToken cancellationToken)
         {
-            await _navigationService.GoBackAsync();
+            if (_currentPageType != null)
+                await _navigationService.ClearStackAndNavigateAsync(_connectivityService, _appContext, new[] { _currentPageType }, _currentPageParameters);
+            else
+                await _navigationService.ClearStackAndNavigateToMainPageAsync(_connectivityService, _appContext);
         }
 
         /// <summary>

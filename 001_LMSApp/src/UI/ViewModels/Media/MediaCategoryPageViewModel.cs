@@ -230,16 +230,13 @@ namespace LMS.App.UI.ViewModels.Media
             // Returns null for null input. GetMediasFromAPI avoids this by never passing null.
             if (values == null) return null;
 
-            // The projection is lazy, and Medias keeps it through Concat. Each enumeration can
-            // therefore build new MediaListItem objects, so flag updates in UpdateMediaListItems
-            // may not persist on the items the view holds.
             return values.Select(x => new MediaListItem()
             {
                 Media = x,
                 ThumbUrl = _mediaService.GetThumbPath(x) ?? x.ThumbUrl,
                 IsDownloading = _mediaService.IsDownloading(x),
                 IsDownloaded = _mediaService.IsDownloaded(x)
-            });
+            }).ToList();
         }
 
         protected void UpdateMediaListItems()

@@ -190,7 +190,7 @@ namespace LMS.App.UI.ViewModels.Media
             }
             else
             {
-                // On any status other than Completed, MediaTypes keeps its previous value and the
+                // On any status other than Success, MediaTypes keeps its previous value and the
                 // preselection is not applied.
                 await _messageService.ValidateOperationStatusAndShowMessage(result.Status);
             }

@@ -713,10 +713,8 @@ namespace LMS.App.UI.ViewModels.Media
                     new List<string> { "PermitirCriacaoMidiasDigitais", "UploadVideosPermitido" },
                     cancellationToken);
 
-                // Creation may already have been switched off when a class context was parsed, but
-                // this line overwrites that value. Because of the order of these steps, a class
-                // context does not keep creation disabled here.
-                IsMediaCreationActive = IsConnected && (permissionResult.Status == OperationResultStatus.Success && permissionResult.Data);
+                // A class context, parsed above, keeps creation switched off.
+                IsMediaCreationActive = ContextClass == null && IsConnected && (permissionResult.Status == OperationResultStatus.Success && permissionResult.Data);
 
                 var uploadVideoResult = await _permissionRemoteService.Value.GetHasAsync(
                     new List<string> { "UploadVideosPermitido" },

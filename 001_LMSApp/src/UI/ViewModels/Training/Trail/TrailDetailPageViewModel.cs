@@ -347,6 +347,15 @@ namespace LMS.App.UI.ViewModels.Training.Trail
         {
             var classId = 0;
 
+            // A hash is parsed remotely into the trail's class id, as the item page does.
+            var hash = _navigationParameters["hash"] as string;
+            if (hash != null)
+            {
+                var hashResult = await _trainingTrailRemoteService.Value.ParseHashValues(hash, cancellationToken);
+                if (hashResult.Status == OperationResultStatus.Success && hashResult.Data?.ContainsKey("classId") == true)
+                    classId = hashResult.Data["classId"];
+            }
+
             // The "classId" parameter is read after "training", so when both are present "classId"
             // wins.
             if (_navigationParameters["training"] != null)

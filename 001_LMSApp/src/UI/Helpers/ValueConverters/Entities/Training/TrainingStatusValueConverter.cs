@@ -39,14 +39,12 @@ namespace LMS.App.UI.Helpers.ValueConverters.Entities.Training
                     return trainingStatus == TrainingStatus.Registered;
                 }
 
-                if (parameter.ToString().ToLower() == "isInWaitingApproval".ToLower())
+                if (parameter.ToString().ToLower() == "isWaitingApproval".ToLower())
                 {
                     return trainingStatus == TrainingStatus.WaitingApproval;
                 }
 
-                // Although the name says "isNotWaitingRegister", this returns true when the status
-                // is WaitingRegister.
-                if (parameter.ToString().ToLower() == "isNotWaitingRegister".ToLower())
+                if (parameter.ToString().ToLower() == "isWaitingRegister".ToLower())
                 {
                     return trainingStatus == TrainingStatus.WaitingRegister;
                 }

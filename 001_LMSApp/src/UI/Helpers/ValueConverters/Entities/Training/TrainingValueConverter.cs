@@ -70,8 +70,7 @@ namespace LMS.App.UI.Helpers.ValueConverters.Entities.Training
                     }.Any(x => x.ToLower() == parameter.ToString().ToLower()))
                     {
                         // Removing "Status" gives "isRegistered", "isWaitingRegister" or
-                        // "isWaitingApproval". Only the first is a key the status converter knows,
-                        // so the other two fall through and return null. Replace is
+                        // "isWaitingApproval", the status converter's keys. Replace is
                         // case-sensitive, so the parameter must keep the capital S.
                         return this._trainingStatusValueConverter.Convert(training.Status, targetType, parameter.ToString().Replace("Status", ""), culture);
                     }

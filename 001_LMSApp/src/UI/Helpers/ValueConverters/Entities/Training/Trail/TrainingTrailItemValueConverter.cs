@@ -43,10 +43,9 @@ namespace LMS.App.UI.Helpers.ValueConverters.Entities.Training.Trail
                     if (parameter.ToString().ToLower() == "typeIcon".ToLower() || parameter.ToString().ToLower() == "faTypeIcon".ToLower())
                     {
                         string pattern = parameter.ToString().ToLower() == "faTypeIcon".ToLower() ? "[[{0}]]" : "{0}";
-                        // "faTypeIcon" becomes "faIcon" and "typeIcon" becomes "icon", which are
-                        // the keys the enum converters expect. Replace is case-sensitive, so the
-                        // capital T is required.
-                        string parameterString = parameter.ToString().Replace("Type", string.Empty);
+                        // "faTypeIcon" becomes "faicon" and "typeIcon" becomes "icon", which are
+                        // the keys the enum converters expect (compared case-insensitively).
+                        string parameterString = parameter.ToString().ToLower().Replace("type", string.Empty);
 
                         if (trainingTrailItemDTO.Type == TrainingTrailStepItemType.Media)
                         {
