@@ -351,6 +351,9 @@ namespace LMS.Host
                 return Clip(Convert.ToString(value, CultureInfo.InvariantCulture));
             if (value is Color color)
                 return color.ToHex();
+            // A toolbar button with a badge (the notifications' unread count) shows its icon and badge.
+            if (value is LMS.App.UI.Models.ToolbarMenuItem toolbarItem && toolbarItem.Badge > 0)
+                return $"{type.Name}{{Icon=\"{toolbarItem.Icon}\", Badge={toolbarItem.Badge}}}";
 
             var toString = type.GetMethod("ToString", Type.EmptyTypes);
             if (toString != null && toString.DeclaringType != typeof(object) && toString.DeclaringType != typeof(ValueType))

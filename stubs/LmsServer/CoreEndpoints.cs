@@ -178,7 +178,6 @@ namespace LmsServer
                 {
                     var user = CurrentUser(context);
                     user.TermsAccepted = true;
-                    user.TermsAcceptedOn = DateTime.UtcNow;
                     return Results.Json("");
                 }
             });
@@ -210,7 +209,7 @@ namespace LmsServer
                 return ChangePassword(state, CurrentUser(context), Str(Prop(body, "CurrentPassword")), Str(Prop(body, "NewPassword")), null);
             });
 
-            // ----- Avatar upload: stored, then served at the user's Avatar URL
+            // ----- Avatar upload: stored, then served at the user's Avatar URL, which stays the same
             netSecured.MapPost("/core/user/avatar", async (HttpContext context) =>
             {
                 var upload = await ReadUpload(context, "avatar");
@@ -267,6 +266,19 @@ namespace LmsServer
             {
                 var path = Path.Combine(state.FilesDirectory, Path.GetFileName(name));
                 return File.Exists(path) ? Results.File(path, ContentType(path)) : NotFound();
+            });
+
+            app.MapGet("/avatar/{userId:int}", (int userId) =>
+            {
+                lock (state.Lock)
+                {
+                    var user = state.FindUser(userId);
+                    if (user == null)
+                        return NotFound();
+                    var upload = state.Uploads.FirstOrDefault(x => x.Name == user.AvatarUpload);
+                    return upload != null ? Results.File(upload.Content, upload.ContentType, upload.FileName)
+                        : Results.File(Path.Combine(state.FilesDirectory, "avatar.png"), "image/png");
+                }
             });
 
             app.MapGet("/uploads/{name}", (string name) =>

@@ -25,7 +25,6 @@ namespace LmsServer
         public string PasswordReminder { get; set; }
         public string Name { get; set; }
         public bool TermsAccepted { get; set; }
-        public DateTime? TermsAcceptedOn { get; set; }
         public int SegmentId { get; set; }
         public List<string> Permissions { get; set; } = new List<string>();
         /// <summary>Name of the stored upload holding the avatar, or null.</summary>
@@ -274,7 +273,6 @@ namespace LmsServer
         public int UserId { get; set; }
         public int ClassId { get; set; }
         public int TopicId { get; set; }
-        public DateTime ConfirmedOn { get; set; }
     }
 
     public class PlaybackStatsData

@@ -147,7 +147,7 @@ namespace LmsServer
                 }
             });
 
-            // ----- Video upload target other than the platform: stored here, answered with its address
+            // ----- Video upload target other than the platform: stored here, answered with the address that serves it
             net.MapPost("/media/vimeo", async (HttpContext context) =>
             {
                 var upload = await ReadUpload(context, "vimeo");
@@ -157,7 +157,7 @@ namespace LmsServer
                 lock (state.Lock)
                 {
                     state.Uploads.Add(upload);
-                    return Results.Json($"https://vimeo.com/{100000 + state.Uploads.Count(x => x.Kind == "vimeo")}");
+                    return Results.Json(UploadUrl(context.Request, upload.Name));
                 }
             });
 

@@ -101,7 +101,7 @@ namespace LmsServer
             user.UserId,
             LegacyId = user.LegacyId,
             user.Name,
-            Avatar = user.AvatarUpload != null ? UploadUrl(request, user.AvatarUpload) : FileUrl(request, "avatar.png")
+            Avatar = Base(request) + "/avatar/" + user.UserId
         };
 
         internal static object Paging<T>(IEnumerable<T> all, int page, int pageSize)

@@ -158,7 +158,7 @@ namespace LmsServer
                         return Results.Json(new { Status = 1, Message = $"A presença em {topic.Name} já foi registrada." });
 
                     var now = DateTime.UtcNow;
-                    state.Attendance.Add(new AttendanceData { UserId = user.UserId, ClassId = classId, TopicId = topicId, ConfirmedOn = now });
+                    state.Attendance.Add(new AttendanceData { UserId = user.UserId, ClassId = classId, TopicId = topicId });
                     var row = state.UserTopics.FirstOrDefault(x => x.UserId == user.UserId && x.TopicId == topicId);
                     if (row == null)
                         state.UserTopics.Add(row = new UserTopicData { UserId = user.UserId, TopicId = topicId });
@@ -240,7 +240,8 @@ namespace LmsServer
                         .Where(x => x.Row?.LastAccess != null)
                         .OrderByDescending(x => x.Row.LastAccess)
                         .FirstOrDefault();
-                    return Results.Json(latest?.Id ?? 0);
+                    // None opened yet: the trail starts at its first item.
+                    return Results.Json(latest?.Id ?? trail.Items.FirstOrDefault()?.Id ?? 0);
                 }
             });
 
@@ -461,7 +462,7 @@ namespace LmsServer
                         ["IsPrerequisiteDone"] = state.IsDone(user.UserId, x.Id),
                         ["PrerequisiteName"] = x.Name,
                         ["PrerequisiteState"] = state.FindUserTraining(user.UserId, x.Id)?.ProgressStatus ?? ProgressWaitingRegister,
-                        ["PrerequisiteClassId"] = x.ClassId,
+                        ["PrerequisiteClassId"] = state.FindUserTraining(user.UserId, x.Id) == null ? 0 : x.ClassId,
                         ["PrerequisiteClassName"] = x.ClassName
                     }).ToArray())
                 };

@@ -1,5 +1,5 @@
 // Stands in for Xam.Plugin.Connectivity: the device's network, put on and off line by the Host with
-// CrossConnectivity.SetConnected. While connected it is on Wi-Fi.
+// CrossConnectivity.SetConnected. While connected it is on Wi-Fi or on mobile data.
 using System;
 using System.Collections.Generic;
 using Plugin.Connectivity.Abstractions;
@@ -8,6 +8,7 @@ namespace Plugin.Connectivity.Abstractions
 {
     public enum ConnectionType
     {
+        Cellular,
         WiFi
     }
 
@@ -25,12 +26,12 @@ namespace Plugin.Connectivity
         public static ConnectivityImplementation Current { get; } = new ConnectivityImplementation();
 
         /// <summary>
-        /// Host hook: the device goes on line (true) or off line (false). A change raises
-        /// ConnectivityChanged on the calling thread.
+        /// Host hook: the device goes on line (true), on Wi-Fi or on mobile data, or off line
+        /// (false). A change of line raises ConnectivityChanged on the calling thread.
         /// </summary>
-        public static void SetConnected(bool connected)
+        public static void SetConnected(bool connected, bool wifi = true)
         {
-            Current.SetConnected(connected);
+            Current.SetConnected(connected, wifi);
         }
     }
 
@@ -38,17 +39,21 @@ namespace Plugin.Connectivity
     public class ConnectivityImplementation
     {
         private static readonly ConnectionType[] WIFI = { ConnectionType.WiFi };
+        private static readonly ConnectionType[] CELLULAR = { ConnectionType.Cellular };
         private static readonly ConnectionType[] NONE = { };
+
+        private bool _wifi = true;
 
         public bool IsConnected { get; private set; } = true;
 
-        /// <summary>The kinds of the connections up: Wi-Fi while connected, none otherwise.</summary>
-        public IEnumerable<ConnectionType> ConnectionTypes => IsConnected ? WIFI : NONE;
+        /// <summary>The kinds of the connections up: Wi-Fi or mobile data while connected, none otherwise.</summary>
+        public IEnumerable<ConnectionType> ConnectionTypes => !IsConnected ? NONE : _wifi ? WIFI : CELLULAR;
 
         public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
 
-        internal void SetConnected(bool connected)
+        internal void SetConnected(bool connected, bool wifi)
         {
+            _wifi = wifi;
             if (IsConnected == connected)
             {
                 return;

@@ -46,17 +46,6 @@ namespace Rg.Plugins.Popup.Pages
         {
             return CloseWhenBackgroundIsClicked;
         }
-
-        /// <summary>
-        /// Host hook: a tap on the background around the popup; pops it when <see cref="OnBackgroundClicked"/> says so.
-        /// </summary>
-        public async Task SendBackgroundClick()
-        {
-            if (OnBackgroundClicked() && Services.PopupNavigation.Instance.PopupStack.Contains(this))
-            {
-                await Services.PopupNavigation.Instance.RemovePageAsync(this);
-            }
-        }
     }
 }
 

@@ -5,8 +5,8 @@ namespace LMS.App.Tests.Jobs
 {
     /// <summary>
     /// The rules the media and profile jobs rest on: no media creation inside a class, a comment
-    /// like toggles, a media item without a name is never sent, a new password must match its
-    /// confirmation.
+    /// like toggles, a video sent to the other upload target, a media item without a name is never
+    /// sent, downloads only on Wi-Fi, a new password must match its confirmation.
     /// </summary>
     [Collection("Host")]
     public class MediaAndProfileRuleTests
@@ -43,6 +43,35 @@ namespace LMS.App.Tests.Jobs
 
             Assert.Contains("vm: ContextClass = TrainingClassDTO{Name=\"Turma sala 3\"}", media);
             Assert.Contains("vm: IsMediaCreationActive = False", media);
+        }
+
+        [Fact]
+        public void J16_VideoSentToTheOtherUploadTarget_IsServedFromTheAddressItGot()
+        {
+            var video = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lms-video-" + System.Guid.NewGuid().ToString("N") + ".mp4");
+            System.IO.File.WriteAllBytes(video, new byte[] { 0, 0, 0, 24, (byte)'f', (byte)'t', (byte)'y', (byte)'p' });
+            _app.SignIn();
+            lock (_app.State.Lock)
+                _app.State.Configurations["MEDIA"]["DestinoVideosUpload"] = "2";
+
+            _app.Run("tap ItemTappedCommand MenuItems[2]", "pick " + video, "tap RecordVideoCommand", "set Name Vídeo do evento");
+            Assert.Contains("popup: AlertDialog | Salvo com sucesso!", _app.Run("tap SaveAndSendMediaCommand"));
+
+            string link;
+            lock (_app.State.Lock)
+                link = _app.State.Media.Single(m => m.Name == "Vídeo do evento").Link;
+            using (var client = new System.Net.Http.HttpClient())
+                Assert.Equal(System.IO.File.ReadAllBytes(video), client.GetByteArrayAsync(link).Result);
+        }
+
+        [Fact]
+        public void J17_WifiOnlyDownload_IsHeldBackOnMobileData()
+        {
+            _app.SignIn();
+            _app.Run("online cellular", "tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[4]");
+
+            Assert.Contains("popup: AlertDialog | AVISO | O serviço está configurado para ser acessado somente através de WiFi", _app.Run("choose Baixar"));
+            Assert.Contains("button: [Excluir]", _app.Run("choose OK", "online wifi", "choose Baixar", "show"));
         }
 
         [Fact]

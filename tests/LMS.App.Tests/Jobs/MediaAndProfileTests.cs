@@ -1,11 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using LMS.App.UI.Components;
-using LMS.App.UI.ViewModels.Base;
 using LmsServer;
-using Xamarin.Forms;
 using Xunit;
 
 namespace LMS.App.Tests.Jobs
@@ -70,8 +66,9 @@ namespace LMS.App.Tests.Jobs
             Assert.Contains("navigated: /MasterDetailPage/NavigationPage/MediaPage/MediaViewPage", opened);
             Assert.Contains("popup: MediaViewVideoTourDialog", opened);
 
-            var details = _app.Run("tap ToggleDontOpenModalAnymoreCheckCommand", "tap CloseModalCommand", "show");
+            var details = _app.Run("tap ToggleDontOpenModalAnymoreCheckCommand", "back", "show");
             Assert.Contains("popup closed: MediaViewVideoTourDialog", details);
+            Assert.DoesNotContain("? back", details);
             Assert.Contains("label: Vídeo de boas-vindas", details);
             Assert.Contains("label: 13 Visualizações", details);
             Assert.Contains("label: em Boas-vindas", details);
@@ -113,13 +110,7 @@ namespace LMS.App.Tests.Jobs
             Assert.True(File.Exists(file));
 
             // The phone's player reports its position second by second while the audio plays.
-            var player = _app.Host.OnUiThread(() => Descendants(_app.Host.CurrentPage).OfType<MediaPlayer>().Single()).Result;
-            _app.Host.OnUiThread(() => player.SetValue(MediaPlayer.TotalTimeProperty, TimeSpan.FromSeconds(10))).Wait();
-            for (var second = 1; second <= 10; second++)
-            {
-                _app.Host.OnUiThread(() => player.SetValue(MediaPlayer.CurrentTimeProperty, TimeSpan.FromSeconds(second))).Wait();
-                _app.Host.WaitIdle();
-            }
+            Assert.Contains("player: finished at 10 s", _app.Run("play 0 10 10"));
             lock (_app.State.Lock)
                 Assert.Contains(_app.State.PlaybackStats, s => s.UserId == 1 && s.MediaId == 2 && s.Percentage == 100 && s.Time == 10);
 
@@ -140,11 +131,7 @@ namespace LMS.App.Tests.Jobs
             Assert.Contains("navigated: /MasterDetailPage/NavigationPage/MediaPage/MediaCreatePage", _app.Run("choose Imagem"));
 
             _app.Run("set Name Foto do evento", "set Description Abertura da semana");
-            _app.Host.OnUiThread(() =>
-            {
-                var picker = Descendants(_app.Host.CurrentPage).OfType<Picker>().Single();
-                picker.SelectedIndex = picker.Items.IndexOf("Boas-vindas");
-            }).Wait();
+            Assert.Contains("selected: Boas-vindas", _app.Run("select Boas-vindas"));
             Assert.Contains("popup: AlertDialog | Salvo com sucesso!", _app.Run("tap SaveAndSendMediaCommand"));
             Assert.Contains("navigated: /MasterDetailPage/NavigationPage/MediaPage", _app.Run("choose OK"));
 
@@ -197,7 +184,7 @@ namespace LMS.App.Tests.Jobs
                 for (var i = 0; i < 8; i++)
                     _app.State.Notifications.Add(new NotificationData { NotificationSentId = 100 + i, UserId = 1, NotificationId = 100 + i, Title = "Aviso " + i, Text = "Texto " + i, Target = 1, CreatedOn = new DateTime(2026, 1, 1 + i), ReadOn = new DateTime(2026, 1, 1 + i) });
             }
-            Assert.Equal(2, Badge());
+            Assert.Contains("ToolbarMenuItem{Icon=\"icon_notification.svg\", Badge=2}", _app.Run("show"));
 
             var list = _app.Run("tap PageButtonCommand ToolbarItems[0].CommandParameter", "show");
             Assert.Contains("page: NotificationPage", list);
@@ -217,8 +204,7 @@ namespace LMS.App.Tests.Jobs
             Assert.DoesNotContain("label: Nova trilha disponível", deleted);
             lock (_app.State.Lock)
                 Assert.True(_app.State.Notifications.Single(n => n.NotificationSentId == 2).Deleted);
-            _app.Run("back");
-            Assert.Equal(1, Badge());
+            Assert.Contains("ToolbarMenuItem{Icon=\"icon_notification.svg\", Badge=1}", _app.Run("back", "show"));
         }
 
         [Fact]
@@ -230,24 +216,18 @@ namespace LMS.App.Tests.Jobs
             Assert.Contains("popup: UserProfileChangePhotoDialog", _app.Run("pick " + picture, "tap CropImageCommand"));
             Assert.Contains("navigated: /MasterDetailPage/NavigationPage/UserProfilePage/ImageCropperPage", _app.Run("tap SelectFromGalleryCommand"));
 
-            // The phone's cropper is asked for the profile's 100 x 100 and hands over the crop of the
-            // whole 100 x 100 picture when the user finishes.
-            var cropped = _app.Host.OnUiThread(() =>
-            {
-                var cropper = Descendants(_app.Host.CurrentPage).OfType<ImageCropper>().Single();
-                Assert.Equal((100, 100), (cropper.CroppedWidth, cropper.CroppedHeight));
-                var bytes = new MemoryStream();
-                cropper.Source.CopyTo(bytes);
-                cropper.Command.Execute(bytes.ToArray());
-                return bytes.ToArray();
-            }).Result;
-            _app.Host.WaitIdle();
-            Assert.Matches(@"navigated: /MasterDetailPage/NavigationPage/UserProfilePage\r?\n", _app.Host.TakeOutput());
+            // The phone's cropper is asked for the profile's 100 x 100; the cropped picture is uploaded
+            // and the phone's copy of the avatar is the new one.
+            var crop = _app.Run("crop");
+            Assert.Contains("crop: 100 x 100", crop);
+            Assert.Matches(@"navigated: /MasterDetailPage/NavigationPage/UserProfilePage\r?\n", crop);
 
             lock (_app.State.Lock)
             {
                 var user = _app.State.Users.Single(u => u.UserId == 1);
-                Assert.Equal(cropped, _app.State.Uploads.Single(u => u.Name == user.AvatarUpload && u.Kind == "avatar").Content);
+                var upload = _app.State.Uploads.Single(u => u.Name == user.AvatarUpload && u.Kind == "avatar").Content;
+                Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, upload.Take(4));
+                Assert.Equal(upload, File.ReadAllBytes(Path.Combine(Environment.GetEnvironmentVariable("LMS_DATA_DIR"), "downloads", "avatar-1-1.png")));
             }
         }
 
@@ -268,21 +248,11 @@ namespace LMS.App.Tests.Jobs
             }
         }
 
-        /// <summary>
-        /// The unread count on the notification button of the page on screen.
-        /// </summary>
-        private int Badge() =>
-            _app.Host.OnUiThread(() => ((BaseViewModel)_app.Host.CurrentViewModel).ToolbarItems
-                .Single(t => (t.CommandParameter as Type)?.Name == "NotificationPage").Badge).Result;
-
         internal static string Picture()
         {
             var path = Path.Combine(Path.GetTempPath(), "lms-picture-" + Guid.NewGuid().ToString("N") + ".png");
             File.WriteAllBytes(path, Convert.FromBase64String(PICTURE));
             return path;
         }
-
-        internal static IEnumerable<Element> Descendants(Element element) =>
-            ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Descendants(child)));
     }
 }

@@ -6,7 +6,7 @@ namespace LMS.App.Tests.Jobs
 {
     /// <summary>
     /// The rules, branches and error paths the training jobs (J8-J13) rest on, signed in as
-    /// ana.souza (user 1).
+    /// ana.souza (user 1), or as bruno.lima where a learner new to the trails is needed.
     /// </summary>
     [Collection("Host")]
     public class TrainingRulesTests
@@ -93,6 +93,20 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
+        public void J10_FreshEnrolment_StartsAtTheTrailsFirstItem()
+        {
+            _app.SignIn("bruno.lima", "Trilha77x");
+            var enrolled = _app.Run("choose Confirmar", "tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[0]",
+                                    "tap HeaderActionCommand", "choose CONFIRMAR", "show");
+            Assert.Contains("button: [Acessar]", enrolled);
+
+            var started = _app.Run("tap HeaderActionCommand", "show");
+            Assert.Contains("navigated: /MasterDetailPage/NavigationPage/TrainingPage/TrailDetailPage/TrailItemPage", started);
+            Assert.Contains("vm: Title = \"Vídeo de boas-vindas\"", started);
+            Assert.DoesNotContain("ERRO", started);
+        }
+
+        [Fact]
         public void J11_LockedItemInThePicker_ShowsTheServerReasonAndStays()
         {
             _app.SignIn();
@@ -114,6 +128,17 @@ namespace LMS.App.Tests.Jobs
             Assert.Contains("page: TrainingPrerequisitesPage", prerequisites);
             Assert.Contains("label: Manual do colaborador", prerequisites);
             Assert.DoesNotContain("TrailItemPage", prerequisites);
+        }
+
+        [Fact]
+        public void J12_PrerequisiteTrailNotEnrolledIn_WarnsInsteadOfOpeningIt()
+        {
+            _app.SignIn("bruno.lima", "Trilha77x");
+            _app.Run("choose Confirmar", "tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[1]", "tap HeaderActionCommand");
+
+            var warned = _app.Run("tap NavigateToTrailCommand TrailPrerequisites[0].Data");
+            Assert.Contains("popup: AlertDialog | AVISO | Você precisa estar inscrito em Integração de novos colaboradores", warned);
+            Assert.DoesNotContain("navigated:", warned);
         }
 
         [Fact]
