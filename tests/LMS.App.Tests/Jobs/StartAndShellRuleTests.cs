@@ -7,7 +7,8 @@ namespace LMS.App.Tests.Jobs
     /// <summary>
     /// The rules and branches the start and shell jobs rest on: the update gate, the automatic
     /// sign-in, the sign-in's checks, the terms' rejection, links to a course or trail, the search's
-    /// trail result and minimum, the logout's confirmation, the platform address check.
+    /// trail result and minimum, the logout's confirmation, a page kept offline, the platform
+    /// address check.
     /// </summary>
     [Collection("Host")]
     public class StartAndShellRuleTests
@@ -138,6 +139,18 @@ namespace LMS.App.Tests.Jobs
             Assert.Contains("page: WebViewPage", _app.Run("show"));
             lock (_app.State.Lock)
                 Assert.Contains(_app.State.DeviceTokens, x => x.UserId == 1);
+        }
+
+        [Fact]
+        public void J20_Connectivity_ADownloadedMediaStaysOfflineAndIsRebuiltOnline()
+        {
+            _app.SignIn();
+            _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[2]", "choose Baixar", "back", "tap SelectMediaCommand AllMedias[2]");
+
+            Assert.DoesNotContain("navigated:", _app.Run("offline", "choose Continuar offline"));
+            var online = _app.Run("online", "choose Continuar online", "show");
+            Assert.Contains("navigated: /MasterDetailPage/NavigationPage/MediaViewPage", online);
+            Assert.Contains("page: MediaViewPage \"Podcast: atendimento\"", online);
         }
 
         [Fact]

@@ -151,13 +151,14 @@ namespace LMS.App.UI.ViewModels.Helper
         }
 
         /// <summary>
-        /// A page that works offline is kept; otherwise the page's offline page is opened, or the
-        /// main page, which is the offline home page while disconnected.
+        /// A page that works offline is kept, handed back its own parameters so that it can be
+        /// rebuilt from them later; otherwise the page's offline page is opened, or the main page,
+        /// which is the offline home page while disconnected.
         /// </summary>
         private async Task ExecuteKeepOfflineCommand(CancellationToken cancellationToken)
         {
             if (_currentPageSupportsOffline)
-                await _navigationService.GoBackAsync();
+                await _navigationService.GoBackAsync(_currentPageParameters);
             else if (_offlinePageType != null)
                 await _navigationService.ClearStackAndNavigateAsync(_connectivityService, _appContext, new[] { _offlinePageType }, _offlinePageParameters);
             else
