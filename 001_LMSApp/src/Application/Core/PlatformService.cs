@@ -207,7 +207,7 @@ namespace LMS.App.Application.Core
                 value = saveResult.Data;
             }
 
-            var valueIsValid = value != null && value.Id > 0;
+            var valueIsValid = saveResult.Status == OperationResultStatus.Success && value != null && value.Id > 0;
 
             if (valueIsValid)
             {
@@ -323,7 +323,7 @@ namespace LMS.App.Application.Core
 
         protected async Task<OperationResult<KeyValuePair<string, string>>> DownloadLogoAsync(Platform value)
         {
-            if (Uri.TryCreate(value.LogoUrl, UriKind.RelativeOrAbsolute, out Uri result))
+            if (Uri.TryCreate(value.LogoUrl, UriKind.Absolute, out Uri result))
             {
                 // The extension comes from the URL path, ignoring any query. A path with no
                 // extension falls back to ".png".
