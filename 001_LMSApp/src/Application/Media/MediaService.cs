@@ -84,7 +84,7 @@ namespace LMS.App.Application.Media
                 Status = OperationResultStatus.Success,
                 Data = ListFromDB(ids: new List<int> { id }).Data
                     .FirstOrDefault()?.UpdatePropertiesFromDTO(value) ??
-                        value.ToDomain(_appContext.Value.Platform.Id, _appContext.Value.User.Id)
+                        value?.ToDomain(_appContext.Value.Platform.Id, _appContext.Value.User.Id)
             };
 
             return response;
@@ -163,13 +163,14 @@ namespace LMS.App.Application.Media
             {
                 var thumbResult = results[tasks.IndexOf(thumbTask)];
 
-                // A failed or empty thumbnail download removes both files, including a media file
-                // that may have downloaded fully in parallel, so nothing half-stored is left
-                // behind and the row is not saved.
+                // A failed or empty thumbnail download removes the thumb and any media file
+                // downloaded in parallel by this call, so nothing half-stored is left behind and
+                // the row is not saved.
                 if (thumbResult.Status != OperationResultStatus.Success || string.IsNullOrWhiteSpace(thumbResult.Data.Value))
                 {
                     DeleteThumb(value);
-                    DeleteMediaFile(value);
+                    if (mediaTask != null)
+                        DeleteMediaFile(value);
 
                     return new OperationResult<MediaEntities.Media>
                     {
@@ -220,7 +221,7 @@ namespace LMS.App.Application.Media
 
         public void DeleteAll()
         {
-            var values = ListFromDB().Data;
+            var values = _repository.List().Where(x => x.PlatformId == _appContext.Value.Platform.Id && x.UserId == _appContext.Value.User.Id).ToList();
 
             foreach (var value in values)
                 Delete(value);
@@ -298,7 +299,7 @@ namespace LMS.App.Application.Media
 
             // Stored rows for all ids on the page are loaded in one query so each server item can
             // be matched without a lookup per item.
-            var foundLocal = ListFromDB(ids: apiResult.Data.Data.Select(x => x.MediaId).ToList());
+            var foundLocal = ListFromDB(ids: apiResult.Data.Data.Select(x => x.MediaId).ToList(), count: int.MaxValue);
 
             var medias = await Task.WhenAll(apiResult.Data.Data
                 .Select(async x =>
