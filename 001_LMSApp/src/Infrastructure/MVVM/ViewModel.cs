@@ -92,7 +92,10 @@ namespace LMS.App.Infrastructure.MVVM
                     await executeMethod?.Invoke(CancellationToken);
                 }
                 catch (OperationCanceledException) { }
-                IsWaiting = false;
+                finally
+                {
+                    IsWaiting = false;
+                }
             };
         }
 
@@ -106,7 +109,10 @@ namespace LMS.App.Infrastructure.MVVM
                     await executeMethod?.Invoke(o, CancellationToken);
                 }
                 catch (OperationCanceledException) { }
-                IsWaiting = false;
+                finally
+                {
+                    IsWaiting = false;
+                }
             };
         }
     }
