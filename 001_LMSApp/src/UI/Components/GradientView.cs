@@ -10,7 +10,7 @@ namespace LMS.App.UI.Components
         /// Defaults to two white stops. GradientColors, CornerRadius and LeftToRight bind TwoWay,
         /// so changes made on the view flow back to the source.
         /// </summary>
-        public static readonly BindableProperty GradientColorsProperty = BindableProperty.Create(nameof(GradientColors), typeof(ObservableCollection<Color>), typeof(GradientView), new ObservableCollection<Color>() { Color.White, Color.White }, BindingMode.TwoWay);
+        public static readonly BindableProperty GradientColorsProperty = BindableProperty.Create(nameof(GradientColors), typeof(ObservableCollection<Color>), typeof(GradientView), null, BindingMode.TwoWay, defaultValueCreator: bindable => new ObservableCollection<Color>() { Color.White, Color.White });
         /// <summary>
         /// None by default, so CornerRadius has no corner to apply to until Corners is set.
         /// </summary>
