@@ -80,11 +80,30 @@ namespace LMS.App.UI.Components
 		{
 			PropertyChanged += OnPropertyChanged;
 			Scrolled += OnScrolled;
-			// The orientation event is static on the plugin and holds this view; the subscription
-			// is never removed here.
-			CrossDeviceOrientation.Current.OrientationChanged += OnDeviceOrientationChanged;
+			// The orientation event is static on the plugin; it holds only a relay with a weak
+			// reference to this view, and the relay unsubscribes once the view is collected.
+			new OrientationRelay(this);
 		}
 		#endregion
+
+		private sealed class OrientationRelay
+		{
+			readonly System.WeakReference<ScrollView> _view;
+
+			public OrientationRelay(ScrollView view)
+			{
+				_view = new System.WeakReference<ScrollView>(view);
+				CrossDeviceOrientation.Current.OrientationChanged += OnChanged;
+			}
+
+			void OnChanged(object sender, Plugin.DeviceOrientation.Abstractions.OrientationChangedEventArgs e)
+			{
+				if (_view.TryGetTarget(out var view))
+					view.OnDeviceOrientationChanged(sender, e);
+				else
+					CrossDeviceOrientation.Current.OrientationChanged -= OnChanged;
+			}
+		}
 
 		private void OnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
