@@ -33,7 +33,11 @@ namespace LMS.App.UI.Components
 			set
 			{
 				if(IsSwitchToggled == value)
+				{
+					if (_internalChangesCounter > 0)
+						_internalChangesCounter--;
 					return;
+				}
 				// Unhooks Toggled while IsToggled is set so a change made in code is not counted
 				// as a user change.
 				Toggled -= OnToggled;
