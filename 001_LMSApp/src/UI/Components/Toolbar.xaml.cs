@@ -91,17 +91,22 @@ namespace LMS.App.UI.Components
             }
         }
         /// <summary>
-        /// The default collection instance is shared by every Toolbar that never sets Items, so
-        /// adding to it on one toolbar shows up on all of them; assign a new collection per
-        /// toolbar.
+        /// Each Toolbar gets its own default collection, already wired to rebuild the buttons when
+        /// items are added or removed.
         /// </summary>
         public static readonly BindableProperty ItemsProperty = BindableProperty.Create(
             nameof(Items),
             typeof(ObservableCollection<ToolbarMenuItem>),
             typeof(Toolbar),
-            new ObservableCollection<ToolbarMenuItem>(),
+            null,
             BindingMode.OneWay,
-            propertyChanged: OnItemsPropertyChanged);
+            propertyChanged: OnItemsPropertyChanged,
+            defaultValueCreator: bindable =>
+            {
+                var collection = new ObservableCollection<ToolbarMenuItem>();
+                collection.CollectionChanged += ((Toolbar)bindable).OnItemsCollectionChanged;
+                return collection;
+            });
         #endregion
 
         /// <summary>
