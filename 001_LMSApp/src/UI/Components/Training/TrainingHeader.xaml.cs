@@ -72,6 +72,7 @@ namespace LMS.App.UI.Components.Training
                 // Attach Handler
                 newValue.CanExecuteChanged += OnActionCommandCanExecuteChanged;
             }
+            OnPropertyChanged(nameof(CanExecuteActionCommand));
         }
 
         protected void OnActionCommandCanExecuteChanged(object sender, EventArgs e)
