@@ -867,6 +867,7 @@ namespace LMS.App.UI.ViewModels.Media
                     // The new comment is put at the top, and the count and the tab label are
                     // updated on the spot instead of reloading the comments.
                     Comments = new List<MediaCommentDTO>() { apiResult.Data }.Concat(Comments);
+                    HasComments = true;
                     Media.CommentsCount++;
                     MediaViewPageMenuButtons[1].Text = Media.CommentsCount == 1 ? MediaViewExpressions.PageMediaViewCommentCountSingle : string.Format(MediaViewExpressions.PageMediaViewCommentCountMulti, Media.CommentsCount);
                 }
@@ -1284,11 +1285,11 @@ namespace LMS.App.UI.ViewModels.Media
                 return;
 
             // Once 100% has been recorded there is nothing left to raise, so no more saves are
-            // sent.
-            if (_maxVideoRecordedPercentage == 100)
+            // sent, unless the access token still has to be submitted.
+            if (_maxVideoRecordedPercentage == 100 && (AccessTokenData == null || AccessTokenData.Completed))
                 return;
 
-            if (_maxVideoViewedTime > _maxVideoRecordedTime + 5 || (_maxVideoViewedTime > _videoTotalTime - 2 && _maxVideoRecordedTime < _videoTotalTime))
+            if (_maxVideoRecordedPercentage == 100 || _maxVideoViewedTime > _maxVideoRecordedTime + 5 || (_maxVideoViewedTime > _videoTotalTime - 2 && _maxVideoRecordedTime < _videoTotalTime))
             {
                 _maxVideoRecordedTime = _maxVideoViewedTime;
                 // The percentage is rounded and capped at 100. Example: 45 seconds of a 60-second
