@@ -145,13 +145,13 @@ namespace LMS.App.UI.ViewModels.Media
         }
 
         /// <summary>
-        /// Returning false leaves the hardware back press to the default handling after the close
-        /// command has already begun navigating back.
+        /// Returning true keeps the default handling from also acting on the hardware back press,
+        /// since the close command already navigates back.
         /// </summary>
         public override bool OnBackButtonPressed()
         {
             CloseModalCommand.Execute();
-            return false;
+            return true;
         }
 
         protected void ExecuteInitializePageCommand()
