@@ -114,13 +114,13 @@ namespace LMS.App.UI.ViewModels.Training.Trail
         {
             // True only when the smallest loaded offset is above zero; a null Items compares as
             // null and yields false.
-            get => Items?.Min(x => x.Data.Offset) > 0;
+            get => Items?.Any() == true && Items.Min(x => x.Data.Offset) > 0;
         }
         public bool HasNextItems
         {
             // True only when the largest loaded offset is below TotalItems - 1, the last offset; a
             // null Items or Trail yields false.
-            get => (Items?.Max(x => x.Data.Offset) < this.Trail?.TotalItems - 1);
+            get => (Items?.Any() == true && Items.Max(x => x.Data.Offset) < this.Trail?.TotalItems - 1);
         }
         protected long _currentItemOffset
         {
