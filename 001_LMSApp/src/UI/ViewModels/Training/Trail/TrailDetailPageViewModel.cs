@@ -318,22 +318,19 @@ namespace LMS.App.UI.ViewModels.Training.Trail
 
             if (items.Status == OperationResultStatus.Success && items.Data != null)
             {
-                var itemsToList = items.Data.Data.ToList();
+                var itemsToList = value.Items.Select(x => x.Data).Concat(items.Data.Data).ToList();
 
                 // The new items are appended after the ones already shown. Index, Position,
-                // IsFirst and IsLast are computed only within the fetched batch, so Index starts
-                // again at 0 for each page. IndexOf uses equality, so equal items share the
-                // position of the first match.
-                value.Items = value.Items.Concat(
-                    itemsToList.Select(x => new ListData<TrainingTrailItemDTO>
-                    {
-                        Data = x,
-                        Index = itemsToList.IndexOf(x),
-                        Position = itemsToList.IndexOf(x) + 1,
-                        IsFirst = itemsToList.FirstOrDefault() == x,
-                        IsLast = itemsToList.LastOrDefault() == x
-                    })
-                );
+                // IsFirst and IsLast are computed over the whole combined list, so Index
+                // continues from the items already shown.
+                value.Items = itemsToList.Select((x, i) => new ListData<TrainingTrailItemDTO>
+                {
+                    Data = x,
+                    Index = i,
+                    Position = i + 1,
+                    IsFirst = i == 0,
+                    IsLast = i == itemsToList.Count - 1
+                });
             }
             else
             {
