@@ -649,39 +649,50 @@ namespace LMS.App.UI.ViewModels.Training
             _isRequestingMore = true;
             RaisePropertyChangedForListComponents();
 
-            // The collection is created before the request so that the page arithmetic and the
-            // later Add calls never see null.
-            if (Items == null) Items = new ObservableCollection<TrainingDTO>();
-
-            int size = 6;
-            // The page is zero-based, with six items per page. Example: 12 items loaded gives page
-            // ceil(12/6) = 2. When the total is still 0 the request is always treated as the first
-            // page, so the total gets set from that response.
-            int page = ItemsTotalCount > 0 ? Convert.ToInt32(Math.Ceiling((double)Items.Count() / (double)size)) : 0;
-            var type = ParseTypeFromSelectedMenuItem();
-
-            // The collection is captured before the await so that results land in the collection
-            // that was asked for, even if the user switches tabs while the request runs.
-            var localItems = Items;
-            var response = await _trainingRemoteService.Value.ListAsync(_appContext.Value.User.UserSystemLegacyId, type,
-                Filter.Text, Filter.Category?.Id, Filter.Status, Filter.ProgressStatus, page, size, cancellationToken);
-
-            if (response.Status == OperationResultStatus.Success)
+            try
             {
-                foreach (var item in response.Data.Data) localItems.Add(item);
-                // The total count is taken only from the first page's response. Later pages never
-                // update it, so HasMoreItems compares against the value known at page 0.
-                if (page == 0) ItemsTotalCount = response.Data.Count;
-            }
-            else
-            {
-                await _messageService.ValidateOperationStatusAndShowMessage(response.Status);
-            }
+                // The collection is created before the request so that the page arithmetic and the
+                // later Add calls never see null.
+                if (Items == null) Items = new ObservableCollection<TrainingDTO>();
 
-            // The flag is cleared on both success and error paths. An exception from the service
-            // would leave it set and block all further loads.
-            _isRequestingMore = false;
-            RaisePropertyChangedForListComponents();
+                int size = 6;
+                // The page is zero-based, with six items per page. Example: 12 items loaded gives page
+                // ceil(12/6) = 2. When the total is still 0 the request is always treated as the first
+                // page, so the total gets set from that response.
+                int page = ItemsTotalCount > 0 ? Convert.ToInt32(Math.Ceiling((double)Items.Count() / (double)size)) : 0;
+                var type = ParseTypeFromSelectedMenuItem();
+
+                // The collection and its tab are captured before the await so that results land in
+                // the collection that was asked for, even if the user switches tabs while the request runs.
+                var localItems = Items;
+                var menuKey = MenuButtons.Where(x => x.IsSelected).FirstOrDefault()?.Text;
+                var response = await _trainingRemoteService.Value.ListAsync(_appContext.Value.User.UserSystemLegacyId, type,
+                    Filter.Text, Filter.Category?.Id, Filter.Status, Filter.ProgressStatus, page, size, cancellationToken);
+
+                if (response.Status == OperationResultStatus.Success)
+                {
+                    foreach (var item in response.Data.Data) localItems.Add(item);
+                    // The total count is taken only from the first page's response. Later pages never
+                    // update it, so HasMoreItems compares against the value known at page 0.
+                    if (page == 0) AllTrainingsTotalCount[menuKey] = response.Data.Count;
+                }
+                else
+                {
+                    // A failed first page leaves the tab unloaded so that it can be requested again.
+                    if (page == 0)
+                    {
+                        AllTrainings[menuKey] = null;
+                        RaisePropertyChanged(nameof(Items));
+                    }
+                    await _messageService.ValidateOperationStatusAndShowMessage(response.Status);
+                }
+            }
+            finally
+            {
+                // The flag is cleared on success, error and exception paths.
+                _isRequestingMore = false;
+                RaisePropertyChangedForListComponents();
+            }
         }
 
         protected void RaisePropertyChangedForListComponents()
