@@ -582,10 +582,9 @@ namespace LMS.App.UI.Views.Base
             {
                 BuildOfflineMessage();
                 _pageContainer.RowDefinitions.Add(_offlineMessageRowDefinition);
-                // The row index is the current child count. With the toolbar and the content
-                // present, Count is 2, so the banner goes in the row that was just added as row 2.
+                // The row index is that of the row just added, the last one in RowDefinitions.
                 // The banners stack in the order they appear.
-                _pageContainer.Children.Add(_offlineMessage, 0, _pageContainer.Children.Count);
+                _pageContainer.Children.Add(_offlineMessage, 0, _pageContainer.RowDefinitions.Count - 1);
             }
         }
 
@@ -660,7 +659,7 @@ namespace LMS.App.UI.Views.Base
                     {
                         BuildDownloadMessage();
                         _pageContainer.RowDefinitions.Add(_downloadMessageRowDefinition);
-                        _pageContainer.Children.Add(_downloadMessage, 0, _pageContainer.Children.Count);
+                        _pageContainer.Children.Add(_downloadMessage, 0, _pageContainer.RowDefinitions.Count - 1);
                     }
 
                     // The progress arrives on a 0 to 100 scale, and ProgressBar expects 0 to 1.
