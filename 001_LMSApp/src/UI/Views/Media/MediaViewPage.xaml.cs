@@ -55,9 +55,18 @@ namespace LMS.App.UI.Views.Media
             }
         }
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            TryWatchOrientationChanges();
+        }
+
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+
+            CrossDeviceOrientation.Current.OrientationChanged -= OnDeviceOrientationChanged;
 
             // Pausing on leaving the page stops audio or video from playing on under another page;
             // the player is kept, so playback can resume.
