@@ -52,7 +52,7 @@ namespace LMS.App.Droid.Helpers
 				{
 					if (iconStart != -1)
 					{
-						compoundText.SetSpan(new CustomTypefaceSpan("", Android.Graphics.Typeface.Default), iconStart, i - 1, SpanTypes.ExclusiveExclusive);
+						compoundText.SetSpan(new CustomTypefaceSpan("", Android.Graphics.Typeface.Default), iconStart, i, SpanTypes.ExclusiveExclusive);
 						iconStart = -1;
 					}
 
@@ -63,7 +63,7 @@ namespace LMS.App.Droid.Helpers
 
 			if (iconStart != -1)
 			{
-				compoundText.SetSpan(new CustomTypefaceSpan("", Android.Graphics.Typeface.Default), iconStart, text.Length - 1, SpanTypes.ExclusiveExclusive);
+				compoundText.SetSpan(new CustomTypefaceSpan("", Android.Graphics.Typeface.Default), iconStart, text.Length, SpanTypes.ExclusiveExclusive);
 			}
 
 			return compoundText;
