@@ -118,7 +118,7 @@ namespace LMS.App.Droid.Renderers
                 var bottomRight = (corners & UICorner.BottomRight) > 0 ? cornerRadius + 1 : 0;
 
                 // SetCornerRadii expects eight values, an x and y pair for each corner.
-                gd.SetCornerRadii(new float[] { topLeft, topLeft, bottomLeft, bottomLeft, topRight, topRight, bottomRight, bottomRight });
+                gd.SetCornerRadii(new float[] { topLeft, topLeft, topRight, topRight, bottomRight, bottomRight, bottomLeft, bottomLeft });
             }
 
             layout.SetBackground(gd);
