@@ -101,7 +101,7 @@ namespace LMS.App.Droid.Renderers
                         // and otherwise it keeps full resolution.
                         if (Element.CroppedWidth > 0 && Element.CroppedHeight > 0)
                         {
-                            bitmap = _imageCropper.GetCroppedImage(100, 100, CropImageView.RequestSizeOptions.ResizeInside);
+                            bitmap = _imageCropper.GetCroppedImage(Element.CroppedWidth, Element.CroppedHeight, CropImageView.RequestSizeOptions.ResizeInside);
                         }
                         else
                         {
