@@ -91,11 +91,14 @@ namespace LMS.App.Droid.Renderers
 			{
 				// Clearing is delayed by 250 ms, so the thumb keeps the on colour briefly after
 				// being switched off.
-				Task.Run(() =>
+				var control = Control;
+				control.PostDelayed(() =>
 				{
-					Thread.Sleep(250);
-					Control.ThumbDrawable.ClearColorFilter();
-				});
+					if (!control.Checked)
+					{
+						control.ThumbDrawable.ClearColorFilter();
+					}
+				}, 250);
 			}
 		}
 	}
