@@ -129,6 +129,10 @@ namespace LMS.App.Droid.Renderers
 		public override void OnReceivedError(Android.Webkit.WebView view, IWebResourceRequest request, WebResourceError error)
 		{
 			base.OnReceivedError(view, request, error);
+			if (!request.IsForMainFrame)
+			{
+				return;
+			}
 			var e = new WebViewNavigatedInfo();
 			e.Url = request.Url.ToString();
 			// Only timeouts are told apart. Every other error code is reported as Failure.
