@@ -869,7 +869,7 @@ namespace LMS.App.UI.ViewModels.Media
                     Comments = new List<MediaCommentDTO>() { apiResult.Data }.Concat(Comments);
                     HasComments = true;
                     Media.CommentsCount++;
-                    MediaViewPageMenuButtons[1].Text = Media.CommentsCount == 1 ? MediaViewExpressions.PageMediaViewCommentCountSingle : string.Format(MediaViewExpressions.PageMediaViewCommentCountMulti, Media.CommentsCount);
+                    MediaViewPageMenuButtons[1].Text = string.Format(Media.CommentsCount == 1 ? MediaViewExpressions.PageMediaViewCommentCountSingle : MediaViewExpressions.PageMediaViewCommentCountMulti, Media.CommentsCount);
                 }
                 else
                 {
@@ -1021,7 +1021,7 @@ namespace LMS.App.UI.ViewModels.Media
             MediaViewPageMenuButtons = new ObservableCollection<MediaViewPageMenuButton>()
             {
                 new MediaViewPageMenuButton() { Text = MediaViewExpressions.PageMediaViewMenuInfo },
-                new MediaViewPageMenuButton() { Text = Media.CommentsCount == 1 ? MediaViewExpressions.PageMediaViewCommentCountSingle : string.Format(MediaViewExpressions.PageMediaViewCommentCountMulti, Media.CommentsCount) }
+                new MediaViewPageMenuButton() { Text = string.Format(Media.CommentsCount == 1 ? MediaViewExpressions.PageMediaViewCommentCountSingle : MediaViewExpressions.PageMediaViewCommentCountMulti, Media.CommentsCount) }
             };
             UpdateMenuItemAccessState();
         }
