@@ -35,6 +35,19 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
+        public void J15_FirstComment_ReplacesTheEmptyStateAndCountsOne()
+        {
+            _app.SignIn();
+            var empty = _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[2]", "tap TabMenuCommand MediaViewPageMenuButtons[1]", "show");
+            Assert.Contains("label: Nenhum resultado", empty);
+
+            var added = _app.Run("tap CreateCommentCommand", "set InputText Primeiro comentário", "tap SubmitCommand", "show");
+            Assert.Contains("label: Primeiro comentário", added);
+            Assert.Contains("label: 1 Comentário", added);
+            Assert.DoesNotContain("label: Nenhum resultado", added);
+        }
+
+        [Fact]
         public void J14_ClassContext_HasNoMediaCreation()
         {
             _app.SignIn();

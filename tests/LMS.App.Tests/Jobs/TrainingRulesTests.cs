@@ -107,6 +107,25 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
+        public void J11_MediaItemHeardBefore_IsCompletedWhenPlayedFromTheTrail()
+        {
+            _app.SignIn();
+            lock (_app.State.Lock)
+            {
+                _app.State.FindUserTraining(ANA, 301).ProgressStatus = 4;
+                _app.State.UserTrainings.Add(new UserTrainingData { UserId = ANA, TrainingId = 302, Status = 2, ProgressStatus = 7 });
+            }
+            Assert.Contains("player: finished at 10 s", _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[2]", "play 0 10 10"));
+
+            var item = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[1]",
+                                "tap HeaderActionCommand", "show");
+            Assert.Contains("page: TrailItemPage \"Podcast: atendimento\"", item);
+            _app.Run("play 0 10 10");
+            lock (_app.State.Lock)
+                Assert.True(_app.State.FindUserTrailItem(ANA, 3207)?.Completed);
+        }
+
+        [Fact]
         public void J11_LockedItemInThePicker_ShowsTheServerReasonAndStays()
         {
             _app.SignIn();
