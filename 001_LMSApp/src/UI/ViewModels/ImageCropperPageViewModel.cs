@@ -15,7 +15,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Expressions = LMS.App.PropertyChangedEventArgsExtender;
 
 namespace LMS.App.UI.ViewModels
 {
@@ -49,7 +48,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _cropWidth = value;
-                OnPropertyChanged(Expressions.CropWidth);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.CropWidth);
             }
         }
 
@@ -63,7 +62,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _cropHeight = value;
-                OnPropertyChanged(Expressions.CropHeight);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.CropHeight);
             }
         }
 
@@ -77,7 +76,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _imageToCrop = value;
-                OnPropertyChanged(Expressions.ImageToCrop);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.ImageToCrop);
             }
         }
 
@@ -91,7 +90,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _cancelCropImageCommand = value;
-                OnPropertyChanged(Expressions.CancelCropImageCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.CancelCropImageCommand);
             }
         }
 
@@ -105,7 +104,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _finishCropImageCommand = value;
-                OnPropertyChanged(Expressions.FinishCropImageCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.FinishCropImageCommand);
             }
         }
 

@@ -25,7 +25,6 @@ using System.Threading.Tasks;
 using System.Web;
 using Xamarin.Forms;
 using IOPath = System.IO.Path;
-using Expressions = LMS.App.PropertyChangedEventArgsExtender;
 using LMS.App.Domain.Enum;
 
 namespace LMS.App.UI.ViewModels
@@ -100,7 +99,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _gradientColors = value;
-                OnPropertyChanged(Expressions.GradientColors);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.GradientColors);
             }
         }
 
@@ -114,7 +113,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _platformImageUrl = value;
-                OnPropertyChanged(Expressions.PlatformImageUrl);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.PlatformImageUrl);
             }
         }
 
@@ -128,7 +127,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _platformIsUsingSAML2Protocol = value;
-                OnPropertyChanged(Expressions.PlatformIsUsingSAML2Protocol);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.PlatformIsUsingSAML2Protocol);
             }
         }
 
@@ -142,7 +141,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _platformSAML2LoginUrl = value;
-                OnPropertyChanged(Expressions.PlatformSAML2LoginUrl);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.PlatformSAML2LoginUrl);
             }
         }
 
@@ -157,7 +156,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _canChangePlatform = value;
-                OnPropertyChanged(Expressions.CanChangePlatform);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.CanChangePlatform);
             }
         }
 
@@ -173,7 +172,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _login = value;
-                OnPropertyChanged(Expressions.Login);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.Login);
             }
         }
 
@@ -187,7 +186,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _password = value;
-                OnPropertyChanged(Expressions.Password);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.Password);
             }
         }
 
@@ -201,7 +200,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _user = value;
-                OnPropertyChanged(Expressions.User);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.User);
             }
         }
 
@@ -215,7 +214,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _isPasswordCharactersHidden = value;
-                OnPropertyChanged(Expressions.IsPasswordCharactersHidden);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.IsPasswordCharactersHidden);
             }
         }
 
@@ -229,7 +228,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _togglePasswordVisibilityButtonIcon = value;
-                OnPropertyChanged(Expressions.TogglePasswordVisibilityButtonIcon);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.TogglePasswordVisibilityButtonIcon);
             }
         }
 
@@ -243,7 +242,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _initializePageCommand = value;
-                OnPropertyChanged(Expressions.InitializePageCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.InitializePageCommand);
             }
         }
 
@@ -257,7 +256,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _changePlatformCommand = value;
-                OnPropertyChanged(Expressions.ChangePlatformCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.ChangePlatformCommand);
             }
         }
 
@@ -271,7 +270,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _togglePasswordVisibilityCommand = value;
-                OnPropertyChanged(Expressions.TogglePasswordVisibilityCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.TogglePasswordVisibilityCommand);
             }
         }
 
@@ -285,7 +284,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _sAML2WebViewNavigating = value;
-                OnPropertyChanged(Expressions.SAML2WebViewNavigating);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.SAML2WebViewNavigating);
             }
         }
 
@@ -299,7 +298,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _userLoginCommand = value;
-                OnPropertyChanged(Expressions.UserLoginCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.UserLoginCommand);
             }
         }
 

@@ -22,7 +22,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Expressions = LMS.App.PropertyChangedEventArgsExtender;
 using LMS.App.Domain.Enum.UI;
 
 namespace LMS.App.UI.ViewModels
@@ -76,7 +75,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _isPresented = value;
-                OnPropertyChanged(Expressions.IsPresented);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.IsPresented);
             }
         }
 
@@ -90,7 +89,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _menuItems = value;
-                OnPropertyChanged(Expressions.MenuItems);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.MenuItems);
             }
         }
 
@@ -104,7 +103,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _user = value;
-                OnPropertyChanged(Expressions.User);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.User);
             }
         }
 
@@ -118,7 +117,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _mainDarkerColor = value;
-                OnPropertyChanged(Expressions.MainDarkerColor);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.MainDarkerColor);
             }
         }
 
@@ -132,7 +131,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _navigateToUserProfilePageCommand = value;
-                OnPropertyChanged(Expressions.NavigateToUserProfilePageCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.NavigateToUserProfilePageCommand);
             }
         }
 
@@ -146,7 +145,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _itemTappedCommand = value;
-                OnPropertyChanged(Expressions.ItemTappedCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.ItemTappedCommand);
             }
         }
 
@@ -160,7 +159,7 @@ namespace LMS.App.UI.ViewModels
                     return;
 
                 _logoutCommand = value;
-                OnPropertyChanged(Expressions.LogoutCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.LogoutCommand);
             }
         }
 

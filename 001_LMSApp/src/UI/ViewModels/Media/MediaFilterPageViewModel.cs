@@ -14,7 +14,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using LMS.App.UI.ViewModels.Base;
-using oz = LMS.App.PropertyChangedEventArgsExtender;
 using LMS.App.Domain.Enum;
 
 namespace LMS.App.UI.ViewModels.Media
@@ -53,7 +52,7 @@ namespace LMS.App.UI.ViewModels.Media
                     return;
 
                 _mediaTypes = value;
-                OnPropertyChanged(oz.MediaTypes);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.MediaTypes);
             }
         }
 
@@ -68,7 +67,7 @@ namespace LMS.App.UI.ViewModels.Media
                     return;
 
                 _filterText = value;
-                OnPropertyChanged(oz.FilterText);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.FilterText);
             }
         }
 
@@ -80,7 +79,7 @@ namespace LMS.App.UI.ViewModels.Media
                 if (_filterTypeIndex == value)
                     return;
                 _filterTypeIndex = value;
-                OnPropertyChanged(oz.FilterTypeIndex);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.FilterTypeIndex);
             }
         }
        
@@ -119,7 +118,7 @@ namespace LMS.App.UI.ViewModels.Media
                     return;
 
                 _initializePageCommand = value;
-                OnPropertyChanged(oz.InitializePageCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.InitializePageCommand);
             }
         }
 
@@ -132,7 +131,7 @@ namespace LMS.App.UI.ViewModels.Media
                     return;
 
                 _clearFilterTypeCommand = value;
-                OnPropertyChanged(oz.ClearFilterTypeCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.ClearFilterTypeCommand);
             }
         }
 
@@ -145,7 +144,7 @@ namespace LMS.App.UI.ViewModels.Media
                     return;
 
                 _filterButtonCommand = value;
-                OnPropertyChanged(oz.FilterButtonCommand);
+                OnPropertyChanged(PropertyChangedEventArgsExtender.FilterButtonCommand);
             }
         }
 

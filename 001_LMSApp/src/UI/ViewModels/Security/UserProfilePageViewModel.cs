@@ -25,7 +25,7 @@ using LMS.App.DTO.Security;
 using System;
 using System.Collections.Generic;
 using Prism.Commands;
-using Enum = LMS.App.Domain.Enum.OperationResultStatus;
+using OperationResultStatus = LMS.App.Domain.Enum.OperationResultStatus;
 using System.Linq;
 using LMS.App.UI.ViewModels.Base;
 using ZXing.Net.Mobile.Forms;
@@ -330,7 +330,7 @@ namespace LMS.App.UI.ViewModels.Security
 
             var configurationReadResult = await _configurationRemoteService.Value.GetLegacyAsync(new string[] { ConfigurationLegacyIdentifier.ShowPasswordChange }, cancellationToken);
 
-            if (configurationReadResult.Status == Enum.Success &&
+            if (configurationReadResult.Status == OperationResultStatus.Success &&
                 configurationReadResult.Data.Any())
             {
                 // The legacy configuration flag enables the feature only when its value is exactly
@@ -345,7 +345,7 @@ namespace LMS.App.UI.ViewModels.Security
                 if (PasswordPolicy is null)
                 {
                     var response = await _userPasswordRemoteService.Value.GetPolicy(cancellationToken);
-                    if (response.Status == Enum.Success)
+                    if (response.Status == OperationResultStatus.Success)
                     {
                         PasswordPolicy = response.Data;
                     }
@@ -394,7 +394,7 @@ namespace LMS.App.UI.ViewModels.Security
 
             var avatarChangedResult = await _userRemoteService.Value.ChangeAvatar(new MemoryStream(file), cancellationToken);
 
-            if (avatarChangedResult.Status == Enum.Success && avatarChangedResult.Data)
+            if (avatarChangedResult.Status == OperationResultStatus.Success && avatarChangedResult.Data)
             {
                 // The avatar is downloaded again only after the server confirms the change, so the
                 // local copy matches the server.
