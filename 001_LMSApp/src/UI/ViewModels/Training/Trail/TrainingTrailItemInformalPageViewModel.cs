@@ -26,64 +26,64 @@ namespace LMS.App.UI.ViewModels.Training.Trail
         protected readonly Lazy<ITrainingTrailItemRemoteService> _trainingTrailItemRemoteService;
         protected readonly Lazy<ITrainingTrailRemoteService> _trainingTrailRemoteService;
 
-        private int ___classId;
-        private int ___trailId;
-        private int ___itemId;
-        private TrainingTrailItemInformalDTO ___item;
-        private bool ___isCompleted;
-        private DelegateCommand ___initializePageCommand;
-        private DelegateCommand<string> ___openUrlCommand;
-        private DelegateCommand ___warnCompleteItemCommand;
-        private DelegateCommand ___completeItemCommand;
+        private int _classId;
+        private int _trailId;
+        private int _itemId;
+        private TrainingTrailItemInformalDTO _item;
+        private bool _isCompleted;
+        private DelegateCommand _initializePageCommand;
+        private DelegateCommand<string> _openUrlCommand;
+        private DelegateCommand _warnCompleteItemCommand;
+        private DelegateCommand _completeItemCommand;
 
         public int ClassId
         {
-            get => ___classId;
+            get => _classId;
             set
             {
-                if (___classId == value)
+                if (_classId == value)
                     return;
 
-                ___classId = value;
+                _classId = value;
                 OnPropertyChanged(nameof(ClassId));
             }
         }
 
         public int TrailId
         {
-            get => ___trailId;
+            get => _trailId;
             set
             {
-                if (___trailId == value)
+                if (_trailId == value)
                     return;
 
-                ___trailId = value;
+                _trailId = value;
                 OnPropertyChanged(nameof(TrailId));
             }
         }
 
         public int ItemId
         {
-            get => ___itemId;
+            get => _itemId;
             set
             {
-                if (___itemId == value)
+                if (_itemId == value)
                     return;
 
-                ___itemId = value;
+                _itemId = value;
                 OnPropertyChanged(nameof(ItemId));
             }
         }
 
         public TrainingTrailItemInformalDTO Item
         {
-            get => ___item;
+            get => _item;
             set
             {
-                if (Equals(___item, value))
+                if (Equals(_item, value))
                     return;
 
-                ___item = value;
+                _item = value;
                 OnPropertyChanged(nameof(HasImage));
                 OnPropertyChanged(nameof(HasMap));
                 // Item is the only input to HasImage, HasMap, Address, HasPlayButton and
@@ -98,13 +98,13 @@ namespace LMS.App.UI.ViewModels.Training.Trail
 
         public bool IsCompleted
         {
-            get => ___isCompleted;
+            get => _isCompleted;
             set
             {
-                if (___isCompleted == value)
+                if (_isCompleted == value)
                     return;
 
-                ___isCompleted = value;
+                _isCompleted = value;
                 OnPropertyChanged(nameof(IsCompleted));
             }
         }
@@ -148,52 +148,52 @@ namespace LMS.App.UI.ViewModels.Training.Trail
 
         public DelegateCommand InitializePageCommand
         {
-            get => ___initializePageCommand;
+            get => _initializePageCommand;
             protected set
             {
-                if (Equals(___initializePageCommand, value))
+                if (Equals(_initializePageCommand, value))
                     return;
 
-                ___initializePageCommand = value;
+                _initializePageCommand = value;
                 OnPropertyChanged(nameof(InitializePageCommand));
             }
         }
 
         public DelegateCommand<string> OpenUrlCommand
         {
-            get => ___openUrlCommand;
+            get => _openUrlCommand;
             protected set
             {
-                if (Equals(___openUrlCommand, value))
+                if (Equals(_openUrlCommand, value))
                     return;
 
-                ___openUrlCommand = value;
+                _openUrlCommand = value;
                 OnPropertyChanged(nameof(OpenUrlCommand));
             }
         }
 
         public DelegateCommand WarnCompleteItemCommand
         {
-            get => ___warnCompleteItemCommand;
+            get => _warnCompleteItemCommand;
             protected set
             {
-                if (Equals(___warnCompleteItemCommand, value))
+                if (Equals(_warnCompleteItemCommand, value))
                     return;
 
-                ___warnCompleteItemCommand = value;
+                _warnCompleteItemCommand = value;
                 OnPropertyChanged(nameof(WarnCompleteItemCommand));
             }
         }
 
         public DelegateCommand CompleteItemCommand
         {
-            get => ___completeItemCommand;
+            get => _completeItemCommand;
             protected set
             {
-                if (Equals(___completeItemCommand, value))
+                if (Equals(_completeItemCommand, value))
                     return;
 
-                ___completeItemCommand = value;
+                _completeItemCommand = value;
                 OnPropertyChanged(nameof(CompleteItemCommand));
             }
         }
