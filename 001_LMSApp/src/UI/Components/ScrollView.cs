@@ -17,8 +17,7 @@ namespace LMS.App.UI.Components
 			get => (int)GetValue(GetMoreScrollProgressProperty);
 			set
 			{
-				var matches = GetMoreScrollProgress == value;
-				if (matches)
+				if (GetMoreScrollProgress == value)
 					return;
 				SetValue(GetMoreScrollProgressProperty, value);
 				OnPropertyChanged(nameof(GetMoreScrollProgress));
@@ -34,8 +33,7 @@ namespace LMS.App.UI.Components
 			get => (ICommand)GetValue(ContentSizeChangedCommandProperty);
 			set
 			{
-				var matches = Equals(ContentSizeChangedCommand, value);
-				if (matches)
+				if (Equals(ContentSizeChangedCommand, value))
 					return;
 				SetValue(ContentSizeChangedCommandProperty, value);
 				OnPropertyChanged(nameof(ContentSizeChangedCommand));
@@ -49,8 +47,7 @@ namespace LMS.App.UI.Components
 			get => (ICommand)GetValue(ScrolledCommandProperty);
 			set
 			{
-				var matches = Equals(ScrolledCommand, value);
-				if (matches)
+				if (Equals(ScrolledCommand, value))
 					return;
 				SetValue(ScrolledCommandProperty, value);
 				OnPropertyChanged(nameof(ScrolledCommand));
@@ -66,8 +63,7 @@ namespace LMS.App.UI.Components
 			get => (ICommand)GetValue(GetMoreCommandProperty);
 			set
 			{
-				var matches = Equals(GetMoreCommand, value);
-				if (matches)
+				if (Equals(GetMoreCommand, value))
 					return;
 				SetValue(GetMoreCommandProperty, value);
 				OnPropertyChanged(nameof(GetMoreCommand));
@@ -123,8 +119,8 @@ namespace LMS.App.UI.Components
 				// Threshold is the given percent of the scrollable distance: content 2000 wide,
 				// view 500, progress 90 gives 1350. The command fires on every Scrolled event at
 				// or past it, so it can run many times for one approach to the end.
-				var percent = (ContentSize.Width - Width) * GetMoreScrollProgress/100;
-				if (e.ScrollX >= percent)
+				var threshold = (ContentSize.Width - Width) * GetMoreScrollProgress/100;
+				if (e.ScrollX >= threshold)
 					GetMoreCommand?.Execute(null);
 			}
 
@@ -133,8 +129,8 @@ namespace LMS.App.UI.Components
 			{
 				// If content is shorter than the view the threshold is zero or negative, so any
 				// scroll event, even at offset 0, runs GetMoreCommand.
-				var percent = (ContentSize.Height - Height) * GetMoreScrollProgress / 100;
-				if (e.ScrollY >= percent)
+				var threshold = (ContentSize.Height - Height) * GetMoreScrollProgress / 100;
+				if (e.ScrollY >= threshold)
 					GetMoreCommand?.Execute(null);
 			}
 		}
