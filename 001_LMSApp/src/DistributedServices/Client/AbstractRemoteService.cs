@@ -254,19 +254,19 @@ namespace LMS.App.DistributedServices.Client
                         {
                             foreach (var pitem in (System.Collections.IEnumerable)itemValue)
                             {
-                                arr.Add(item.Name + "=" + Uri.EscapeDataString((string)pitem.ToString()));
+                                arr.Add(item.Name + "=" + Uri.EscapeDataString(pitem.ToString()));
                             }
                         }
                         else if (itemValue.GetType().IsArray)
                         {
                             foreach (var pitem in (Array)itemValue)
                             {
-                                arr.Add(item.Name + "=" + Uri.EscapeDataString((string)pitem.ToString()));
+                                arr.Add(item.Name + "=" + Uri.EscapeDataString(pitem.ToString()));
                             }
                         }
                         else
                         {
-                            arr.Add(item.Name + "=" + Uri.EscapeDataString((string)itemValue.ToString()));
+                            arr.Add(item.Name + "=" + Uri.EscapeDataString(itemValue.ToString()));
                         }
                     }
                     return string.Join("&", arr);

@@ -41,9 +41,7 @@ namespace LMS.App.Infrastructure.Database
         {
             var databaseFilePath = Path.Combine(FileSystem.AppDataDirectory, DATABASE_FILE_NAME);
 
-            var exists = File.Exists(databaseFilePath);
-
-            if (!exists)
+            if (!File.Exists(databaseFilePath))
             {
                 File.Create(databaseFilePath);
             }

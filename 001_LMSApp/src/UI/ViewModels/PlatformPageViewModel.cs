@@ -90,9 +90,7 @@ namespace LMS.App.UI.ViewModels
             InitializeCommands();
 
             // Fixed accent colour; no platform colours exist yet on this screen.
-            var color = Color.FromHex("#DF5317");
-
-            BoxBackgroundColor = color;
+            BoxBackgroundColor = Color.FromHex("#DF5317");
         }
 
         #endregion

@@ -201,7 +201,7 @@ namespace LMS.App.UI.ViewModels.Core
 
             // Items are sorted by name before conversion; entries whose file is missing are
             // dropped, so the count can be lower than what the service returned.
-            Medias = ConvertToMediaItem(response.Data.Data.Select(x => x).OrderBy(x => x.Name).ToList());
+            Medias = ConvertToMediaItem(response.Data.Data.OrderBy(x => x.Name).ToList());
             // HasMedias is based on the filtered list, so the empty state appears when records
             // exist but none of their files do.
             HasMedias = Medias.Any();

@@ -166,7 +166,7 @@ namespace LMS.App.UI.ViewModels.Home
             // The caller supplies what to do on finish under the "finishAction" key; the cast
             // throws if that value is not an Action, and a missing key leaves no callback so
             // finishing does nothing.
-            _onFinishCallback = (Action)parameters["finishAction"] ?? null;
+            _onFinishCallback = (Action)parameters["finishAction"];
         }
 
         /// <summary>

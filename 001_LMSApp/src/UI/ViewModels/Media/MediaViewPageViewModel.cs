@@ -667,7 +667,7 @@ namespace LMS.App.UI.ViewModels.Media
             else
             {
                 CommentsActive = false;
-                CommentsLikesActive = CommentsActive ? false : false;
+                CommentsLikesActive = false;
             }
 
             var apiResult = await _mediaService.GetAsync(MediaId, AccessToken, default);
@@ -1244,7 +1244,7 @@ namespace LMS.App.UI.ViewModels.Media
             {
                 // Math.Max keeps the furthest point from moving backwards when the user rewinds.
                 // Rewinding never lowers what has already been watched.
-                _maxVideoViewedTime = Math.Max(_maxVideoViewedTime, Convert.ToInt32(Math.Round(Convert.ToDouble(currentTime))));
+                _maxVideoViewedTime = Math.Max(_maxVideoViewedTime, currentTime);
                 _videoTotalTime = duration;
 
                 await TryRecordCurrentTrackingAsync();
@@ -1302,7 +1302,7 @@ namespace LMS.App.UI.ViewModels.Media
                 // reach 100%.
                 if (_maxVideoViewedTime > _videoTotalTime - 2 && _maxVideoRecordedTime < _videoTotalTime)
                 {
-                    _maxVideoRecordedTime = Convert.ToInt32(Math.Round(Convert.ToDouble(_videoTotalTime)));
+                    _maxVideoRecordedTime = _videoTotalTime;
                     _maxVideoRecordedPercentage = 100;
                 }
 

@@ -664,7 +664,7 @@ namespace LMS.App.UI.Views.Base
 
                     // The progress arrives on a 0 to 100 scale, and ProgressBar expects 0 to 1.
                     // For example, 45 becomes 0.45 and shows "45%".
-                    _downloadMessageProgressBar.Progress = (double)progress / 100;
+                    _downloadMessageProgressBar.Progress = progress / 100;
                     _downloadMessageProgressText.Text = $"{progress}%";
                 }
             });
