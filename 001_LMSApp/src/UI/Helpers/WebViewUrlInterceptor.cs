@@ -292,12 +292,12 @@ namespace LMS.App.UI.Helpers
         /// </summary>
         protected void ParseAndFillNativePageForUrl()
         {
-            var isSameHost = System.Uri.TryCreate(_appContext.Value.Platform.Url, System.UriKind.Absolute, out var platformUri);
-            var isSameSecureHost = System.Uri.TryCreate(_appContext.Value.Platform.Url, System.UriKind.Absolute, out var securePlatformUri);
+            var isValidPlatformUri = System.Uri.TryCreate(_appContext.Value.Platform.Url, System.UriKind.Absolute, out var platformUri);
+            var isValidSecurePlatformUri = System.Uri.TryCreate(_appContext.Value.Platform.Url, System.UriKind.Absolute, out var securePlatformUri);
 
             if (
-                (isSameHost && ParsedUri.Host.ToLower() == platformUri.Host.ToLower()) ||
-                (isSameSecureHost && ParsedUri.Host.ToLower() == securePlatformUri.Host.ToLower())
+                (isValidPlatformUri && ParsedUri.Host.ToLower() == platformUri.Host.ToLower()) ||
+                (isValidSecurePlatformUri && ParsedUri.Host.ToLower() == securePlatformUri.Host.ToLower())
                )
             {
                 // This is a substring test, so any platform path containing "login" or "logon"

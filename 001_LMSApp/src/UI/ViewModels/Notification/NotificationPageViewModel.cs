@@ -380,7 +380,7 @@ namespace LMS.App.UI.ViewModels.Notification
 
             var limit = 10;
             // The offset is a page index: 20 loaded gives 2. A partial page, such as 15 loaded,
-            // gives 1 and fetches page 1 again, and line 536 drops the repeated items.
+            // gives 1 and fetches page 1 again, and the id filter below drops the repeated items.
             var offset = Notifications != null ? Convert.ToInt32(Math.Floor((double)Notifications.Count() / limit)) : 0;
 
             var result = await _notificationSentRemoteService.Value.Get(_applyingFilterText, null, offset, limit, false);
