@@ -37,23 +37,23 @@ namespace LMS.App.Droid.Helpers
 			var compoundText = new SpannableStringBuilder(text);
 
 			// -1 means no plain-text run is open.
-			int iconStart = -1;
+			int plainTextStart = -1;
 
 			for (var i = 0; i < text.Length; i++)
 			{
 				if (!allIcons.Contains(text[i]))
 				{
-					if (iconStart == -1)
+					if (plainTextStart == -1)
 					{
-						iconStart = i;
+						plainTextStart = i;
 					}
 				}
 				else
 				{
-					if (iconStart != -1)
+					if (plainTextStart != -1)
 					{
-						compoundText.SetSpan(new CustomTypefaceSpan("", Android.Graphics.Typeface.Default), iconStart, i, SpanTypes.ExclusiveExclusive);
-						iconStart = -1;
+						compoundText.SetSpan(new CustomTypefaceSpan("", Android.Graphics.Typeface.Default), plainTextStart, i, SpanTypes.ExclusiveExclusive);
+						plainTextStart = -1;
 					}
 
 					// Each icon character gets its own one-character span [i, i+1).
@@ -61,9 +61,9 @@ namespace LMS.App.Droid.Helpers
 				}
 			}
 
-			if (iconStart != -1)
+			if (plainTextStart != -1)
 			{
-				compoundText.SetSpan(new CustomTypefaceSpan("", Android.Graphics.Typeface.Default), iconStart, text.Length, SpanTypes.ExclusiveExclusive);
+				compoundText.SetSpan(new CustomTypefaceSpan("", Android.Graphics.Typeface.Default), plainTextStart, text.Length, SpanTypes.ExclusiveExclusive);
 			}
 
 			return compoundText;

@@ -32,7 +32,7 @@ namespace LMS.App.Droid.Renderers
             if (Control == null)
             {
                 // Inflated without a parent, and SetNativeControl below attaches it.
-                var rootLayout = (Android.Views.View)((LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService)).Inflate(Resource.Layout.image_cropper, null);
+                var rootLayout = ((LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService)).Inflate(Resource.Layout.image_cropper, null);
                 var cropImageContainer = rootLayout.FindViewById<Android.Views.View>(Resource.Id.crop_image_container);
                 _imageCropper = cropImageContainer.FindViewById<CropImageView>(Resource.Id.crop_image_view);
 

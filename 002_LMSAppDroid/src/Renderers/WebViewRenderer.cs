@@ -21,10 +21,9 @@ namespace LMS.App.Droid.Renderers
 		{
 			base.OnElementChanged(e);
 
-			var view = e.NewElement as WebView;
 			// Only the app's own WebView gets the custom client and bridge. A null NewElement, as
 			// on detach, also skips this block.
-			if (view is WebView webView)
+			if (e.NewElement is WebView webView)
 			{
 				Control.ClearCache(true);
 				Control.SetWebViewClient(new WAWebViewClient(webView));
