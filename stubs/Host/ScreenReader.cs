@@ -149,8 +149,7 @@ namespace LMS.Host
                 }
                 else
                 {
-                    var chain = Chain(page).Skip(1).FirstOrDefault();
-                    page = chain;
+                    page = Chain(page).Skip(1).FirstOrDefault();
                 }
             }
         }
