@@ -16,7 +16,7 @@ namespace LMS.App.Tests.Jobs
         public MediaAndProfileRuleTests(AppFixture app) { _app = app; }
 
         [Fact]
-        public void J15_CommentLike_TogglesOnTheServer()
+        public void CommentLike_TogglesOnTheServer()
         {
             _app.SignIn();
             var comments = _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[3]", "tap CloseModalCommand",
@@ -35,7 +35,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J15_FirstComment_ReplacesTheEmptyStateAndCountsOne()
+        public void FirstComment_ReplacesTheEmptyStateAndCountsOne()
         {
             _app.SignIn();
             var empty = _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[2]", "tap TabMenuCommand MediaViewPageMenuButtons[1]", "show");
@@ -48,7 +48,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J14_ClassContext_HasNoMediaCreation()
+        public void ClassContext_HasNoMediaCreation()
         {
             _app.SignIn();
 
@@ -59,7 +59,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J16_VideoSentToTheOtherUploadTarget_IsServedFromTheAddressItGot()
+        public void VideoSentToTheOtherUploadTarget_IsServedFromTheAddressItGot()
         {
             var video = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lms-video-" + System.Guid.NewGuid().ToString("N") + ".mp4");
             System.IO.File.WriteAllBytes(video, new byte[] { 0, 0, 0, 24, (byte)'f', (byte)'t', (byte)'y', (byte)'p' });
@@ -78,7 +78,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J17_WifiOnlyDownload_IsHeldBackOnMobileData()
+        public void WifiOnlyDownload_IsHeldBackOnMobileData()
         {
             _app.SignIn();
             _app.Run("online cellular", "tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[4]");
@@ -88,7 +88,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J16_EmptyMediaName_KeepsSendOffAndUploadsNothing()
+        public void EmptyMediaName_KeepsSendOffAndUploadsNothing()
         {
             var picture = MediaAndProfileTests.Picture();
             _app.SignIn();
@@ -105,7 +105,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J16_RefusedUpload_ShowsTheErrorAndASecondSendUploadsTheSameFile()
+        public void RefusedUpload_ShowsTheErrorAndASecondSendUploadsTheSameFile()
         {
             var picture = MediaAndProfileTests.Picture();
             _app.SignIn();
@@ -124,7 +124,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J19_NewPasswordNotMatchingConfirmation_IsRefusedAndServerPasswordUnchanged()
+        public void NewPasswordNotMatchingConfirmation_IsRefusedAndServerPasswordUnchanged()
         {
             _app.SignIn();
             var mismatch = _app.Run("tap NavigateToUserProfilePageCommand", "set CurrentPassword Senha2024",

@@ -7,7 +7,7 @@ using Xunit;
 namespace LMS.App.Tests.Jobs
 {
     /// <summary>
-    /// J14-J19: the media library, a media item, media creation, settings and downloads,
+    /// The media library, a media item, media creation, settings and downloads,
     /// notifications and the profile, each from the start as a user of the Host reaches them.
     /// </summary>
     [Collection("Host")]
@@ -21,7 +21,7 @@ namespace LMS.App.Tests.Jobs
         public MediaAndProfileTests(AppFixture app) { _app = app; }
 
         [Fact]
-        public void J14_MediaLibrary_TabsGetMoreFilterAndCategory()
+        public void MediaLibrary_TabsGetMoreFilterAndCategory()
         {
             Assert.Contains("/MasterDetailPage/NavigationPage/", _app.SignIn());
             lock (_app.State.Lock)
@@ -59,7 +59,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J15_MediaView_VideoTourDetailsAndComments()
+        public void MediaView_VideoTourDetailsAndComments()
         {
             _app.SignIn();
             var opened = _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[3]");
@@ -90,7 +90,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J15_MediaView_ImageOpensInImageViewDialog()
+        public void MediaView_ImageOpensInImageViewDialog()
         {
             _app.SignIn();
             var image = _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[1]", "show");
@@ -100,7 +100,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J15_MediaView_AudioDownloadedPlayedAndDeleted()
+        public void MediaView_AudioDownloadedPlayedAndDeleted()
         {
             _app.SignIn();
             _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[2]");
@@ -120,7 +120,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J16_MediaCreate_GalleryImageUploadedWithNameCategoryAndDescription()
+        public void MediaCreate_GalleryImageUploadedWithNameCategoryAndDescription()
         {
             var picture = Picture();
             _app.SignIn();
@@ -145,7 +145,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J17_SettingsAndDownloads_SwitchSavedResetVersionAndDownloadManager()
+        public void SettingsAndDownloads_SwitchSavedResetVersionAndDownloadManager()
         {
             _app.SignIn();
             _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[2]", "choose Baixar", "back",
@@ -176,7 +176,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J18_Notifications_ListSearchGetMoreOpenReadBadgeAndDelete()
+        public void Notifications_ListSearchGetMoreOpenReadBadgeAndDelete()
         {
             _app.SignIn();
             lock (_app.State.Lock)
@@ -208,7 +208,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J19_Profile_AvatarCroppedAndUploaded()
+        public void Profile_AvatarCroppedAndUploaded()
         {
             var picture = Picture();
             _app.SignIn();
@@ -232,7 +232,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J19_Profile_PasswordPolicyShownThenPasswordChanged()
+        public void Profile_PasswordPolicyShownThenPasswordChanged()
         {
             _app.SignIn();
             var weak = _app.Run("tap NavigateToUserProfilePageCommand", "set CurrentPassword Senha2024", "set NewPassword abc", "show");

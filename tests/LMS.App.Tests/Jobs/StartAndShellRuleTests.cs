@@ -21,7 +21,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J2_VersionUpdateGate_NotNowOnAMinorUpdateContinuesTheStart()
+        public void VersionUpdateGate_NotNowOnAMinorUpdateContinuesTheStart()
         {
             var installed = typeof(LMS.App.UI.PriviTec.App).Assembly.GetName().Version;
             var previous = Environment.GetEnvironmentVariable("LMS_LATEST_VERSION");
@@ -40,7 +40,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J1_Start_AStoredLoggedInUserIsSignedInAutomatically()
+        public void Start_AStoredLoggedInUserIsSignedInAutomatically()
         {
             _app.SignIn();
 
@@ -53,7 +53,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J3_SignIn_AWrongPasswordShowsTheMessageAndStaysOnTheLoginPage()
+        public void SignIn_AWrongPasswordShowsTheMessageAndStaysOnTheLoginPage()
         {
             var signIn = _app.SignIn(AppFixture.LOGIN, "Senha2023");
 
@@ -66,7 +66,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J3_SignIn_AnEmptyFieldTurnsTheCommandOff()
+        public void SignIn_AnEmptyFieldTurnsTheCommandOff()
         {
             _app.Start();
             _app.Run("set Login " + AppFixture.LOGIN);
@@ -77,7 +77,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J4_TermsOfUse_RejectLogsOut()
+        public void TermsOfUse_RejectLogsOut()
         {
             _app.SignIn("bruno.lima", "Trilha77x");
 
@@ -91,7 +91,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J5_MainShell_LinksToACourseOrTrailByIdOpenTheirPages()
+        public void MainShell_LinksToACourseOrTrailByIdOpenTheirPages()
         {
             _app.SignIn();
             var details = Environment.GetEnvironmentVariable("LMS_PLATFORM_URL") + "/App/Student/Training/Panel/Details?training=";
@@ -103,7 +103,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J6_Search_ATrailResultOpensTheTrailPage()
+        public void Search_ATrailResultOpensTheTrailPage()
         {
             _app.SignIn();
             Assert.Contains("/App/Student/Search?term=vendas (200", _app.Run("tap SearchButtonCommand", "set InputText vendas", "choose Pesquisar"));
@@ -115,7 +115,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J6_Search_UnderThreeCharactersIsRefused()
+        public void Search_UnderThreeCharactersIsRefused()
         {
             _app.SignIn();
             _app.Run("tap SearchButtonCommand");
@@ -128,7 +128,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J7_Logout_AnsweredNoKeepsTheSession()
+        public void Logout_AnsweredNoKeepsTheSession()
         {
             _app.SignIn();
 
@@ -142,7 +142,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J20_Connectivity_ADownloadedMediaStaysOfflineAndIsRebuiltOnline()
+        public void Connectivity_ADownloadedMediaStaysOfflineAndIsRebuiltOnline()
         {
             _app.SignIn();
             _app.Run("tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[2]", "choose Baixar", "back", "tap SelectMediaCommand AllMedias[2]");
@@ -154,7 +154,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J21_PlatformPage_AnUnknownAddressShowsTheMessage()
+        public void PlatformPage_AnUnknownAddressShowsTheMessage()
         {
             _app.Start();
             _app.Run("go /NavigationPage/PlatformPage");

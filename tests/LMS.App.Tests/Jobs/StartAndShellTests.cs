@@ -5,7 +5,7 @@ using Xunit;
 namespace LMS.App.Tests.Jobs
 {
     /// <summary>
-    /// The jobs of the start and the shell (J1-J7, J20-J22), each from the program's start.
+    /// The jobs of the start and the shell, each from the program's start.
     /// </summary>
     [Collection("Host")]
     public class StartAndShellTests
@@ -18,7 +18,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J1_Start_SetsTheDefaultPlatformAndOpensTheLoginPage()
+        public void Start_SetsTheDefaultPlatformAndOpensTheLoginPage()
         {
             var start = _app.Start();
 
@@ -31,7 +31,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J2_VersionUpdateGate_MandatoryUpdateOffersOnlyTheStore()
+        public void VersionUpdateGate_MandatoryUpdateOffersOnlyTheStore()
         {
             var installed = typeof(LMS.App.UI.PriviTec.App).Assembly.GetName().Version;
             var start = StartWithLatestVersion($"{installed.Major + 1}.0.0");
@@ -45,7 +45,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J3_SignIn_OpensTheMainPageWithTheUsersSession()
+        public void SignIn_OpensTheMainPageWithTheUsersSession()
         {
             var signIn = _app.SignIn();
 
@@ -60,7 +60,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J4_TermsOfUse_AcceptIsRecordedAndNotAskedAgain()
+        public void TermsOfUse_AcceptIsRecordedAndNotAskedAgain()
         {
             Assert.Contains("popup: TermsOfUseDialog", _app.SignIn("bruno.lima", "Trilha77x"));
             Assert.Contains("label: Termos de uso da Academia Demo", _app.Run("show"));
@@ -76,7 +76,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J5_MainShell_MenuFromTheServerOpensNativeAndWebPages()
+        public void MainShell_MenuFromTheServerOpensNativeAndWebPages()
         {
             _app.SignIn();
             var menu = _app.Run("show");
@@ -91,7 +91,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J5_HomePage_OfflineTilesOpenTheirPages()
+        public void HomePage_OfflineTilesOpenTheirPages()
         {
             _app.SignIn();
             Assert.Contains("navigated: /MasterDetailPage/NavigationPage/HomePage", _app.Run("offline", "choose Continuar offline"));
@@ -104,7 +104,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J6_Search_OpensTheResultsOfTheTypedText()
+        public void Search_OpensTheResultsOfTheTypedText()
         {
             _app.SignIn();
             Assert.Contains("popup: PromptDialog | PESQUISAR", _app.Run("tap SearchButtonCommand"));
@@ -121,7 +121,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J7_Logout_ConfirmedReturnsToTheLoginPage()
+        public void Logout_ConfirmedReturnsToTheLoginPage()
         {
             _app.SignIn();
             Assert.Contains("popup: ConfirmDialog | AVISO", _app.Run("tap LogoutCommand"));
@@ -135,7 +135,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J20_Connectivity_EachChangeAsksAndOfflineGoesToTheOfflinePage()
+        public void Connectivity_EachChangeAsksAndOfflineGoesToTheOfflinePage()
         {
             _app.SignIn();
             var offline = _app.Run("offline");
@@ -150,7 +150,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J21_Platforms_IntroTourAndPlatformPageLeadToTheLogin()
+        public void Platforms_IntroTourAndPlatformPageLeadToTheLogin()
         {
             _app.Start();
             Assert.Contains("navigated: /IntroTourPage", _app.Run("go /IntroTourPage"));
@@ -165,7 +165,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J21_Platforms_ChangeDialogListsAddsSelectsAndKeepsTheOneInUse()
+        public void Platforms_ChangeDialogListsAddsSelectsAndKeepsTheOneInUse()
         {
             _app.Start();
             var dialog = _app.Run("go PlatformChangeDialog");
@@ -185,7 +185,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J22_Dialogs_ACancelledPromptReturnsToThePageReadyForTheNext()
+        public void Dialogs_ACancelledPromptReturnsToThePageReadyForTheNext()
         {
             _app.SignIn();
             var cancelled = _app.Run("tap SearchButtonCommand", "set InputText segurança", "choose Cancelar");

@@ -4,7 +4,7 @@ using Xunit;
 namespace LMS.App.Tests.Jobs
 {
     /// <summary>
-    /// The training jobs (J8-J13), each from the start, signed in as ana.souza (user 1), through the
+    /// The training jobs, each from the start, signed in as ana.souza (user 1), through the
     /// pages a user passes.
     /// </summary>
     [Collection("Host")]
@@ -20,7 +20,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J8_Trainings_TabsFilterCategoryAndClear()
+        public void Trainings_TabsFilterCategoryAndClear()
         {
             Assert.Contains("/MasterDetailPage/NavigationPage/", _app.SignIn());
             var online = _app.Run("tap ItemTappedCommand MenuItems[1]", "show");
@@ -52,7 +52,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J9_Course_TopicsResourcesClassroomEnrolAndCancel()
+        public void Course_TopicsResourcesClassroomEnrolAndCancel()
         {
             _app.SignIn();
             var course = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap OpenTrainingCommand Items[0]", "show");
@@ -78,7 +78,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J10_Trail_StepsItemsCancelEnrolAndResume()
+        public void Trail_StepsItemsCancelEnrolAndResume()
         {
             _app.SignIn();
             lock (_app.State.Lock)
@@ -103,7 +103,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J11_TrailItems_HostedPagesPreviousNextPickerAndInformalComplete()
+        public void TrailItems_HostedPagesPreviousNextPickerAndInformalComplete()
         {
             _app.SignIn();
             var informal = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[0]",
@@ -134,7 +134,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J12_Prerequisites_ListedAndOpenThePrerequisiteTrail()
+        public void Prerequisites_ListedAndOpenThePrerequisiteTrail()
         {
             _app.SignIn();
             var prerequisites = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[1]",
@@ -151,7 +151,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J13_QrAttendance_ScannedAndTypedCodesRecordAttendance()
+        public void QrAttendance_ScannedAndTypedCodesRecordAttendance()
         {
             _app.SignIn();
             Assert.Contains("navigated: /MasterDetailPage/NavigationPage/WebViewPage/QRCodeScannerPage", _app.Run("tap PageButtonCommand ToolbarItems[2].CommandParameter"));

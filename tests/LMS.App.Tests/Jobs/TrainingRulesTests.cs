@@ -5,7 +5,7 @@ using Xunit;
 namespace LMS.App.Tests.Jobs
 {
     /// <summary>
-    /// The rules, branches and error paths the training jobs (J8-J13) rest on, signed in as
+    /// The rules, branches and error paths the training jobs rest on, signed in as
     /// ana.souza (user 1), or as bruno.lima where a learner new to the trails is needed.
     /// </summary>
     [Collection("Host")]
@@ -21,7 +21,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J8_GetMore_LoadsTheNextPageOfTrainings()
+        public void GetMore_LoadsTheNextPageOfTrainings()
         {
             _app.SignIn();
             lock (_app.State.Lock)
@@ -40,7 +40,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J9_CourseWithoutApproval_EnrolsStraightInAndOpensTheClassroom()
+        public void CourseWithoutApproval_EnrolsStraightInAndOpensTheClassroom()
         {
             _app.SignIn();
             var confirm = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap OpenTrainingCommand Items[1]", "tap HeaderActionCommand");
@@ -55,7 +55,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J9_CourseWithPendingPrerequisites_OpensThePrerequisitesInsteadOfEnrolling()
+        public void CourseWithPendingPrerequisites_OpensThePrerequisitesInsteadOfEnrolling()
         {
             _app.SignIn();
             lock (_app.State.Lock)
@@ -72,7 +72,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J10_GetMore_LoadsTheNextItemsOfAStep()
+        public void GetMore_LoadsTheNextItemsOfAStep()
         {
             _app.SignIn();
             lock (_app.State.Lock)
@@ -93,7 +93,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J10_FreshEnrolment_StartsAtTheTrailsFirstItem()
+        public void FreshEnrolment_StartsAtTheTrailsFirstItem()
         {
             _app.SignIn("bruno.lima", "Trilha77x");
             var enrolled = _app.Run("choose Confirmar", "tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[0]",
@@ -107,7 +107,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J11_MediaItemHeardBefore_IsCompletedWhenPlayedFromTheTrail()
+        public void MediaItemHeardBefore_IsCompletedWhenPlayedFromTheTrail()
         {
             _app.SignIn();
             lock (_app.State.Lock)
@@ -126,7 +126,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J11_LockedItemInThePicker_ShowsTheServerReasonAndStays()
+        public void LockedItemInThePicker_ShowsTheServerReasonAndStays()
         {
             _app.SignIn();
             var picker = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[0]",
@@ -139,7 +139,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J12_ItemWithPendingPrerequisite_OpensThePrerequisitesPage()
+        public void ItemWithPendingPrerequisite_OpensThePrerequisitesPage()
         {
             _app.SignIn();
             var prerequisites = _app.Run("tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[0]",
@@ -150,7 +150,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J12_PrerequisiteTrailNotEnrolledIn_WarnsInsteadOfOpeningIt()
+        public void PrerequisiteTrailNotEnrolledIn_WarnsInsteadOfOpeningIt()
         {
             _app.SignIn("bruno.lima", "Trilha77x");
             _app.Run("choose Confirmar", "tap ItemTappedCommand MenuItems[1]", "tap MenuButtonCommand MenuButtons[2]", "tap OpenTrainingCommand Items[1]", "tap HeaderActionCommand");
@@ -161,7 +161,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J13_UnknownQrClass_ShowsTheServersMessageAndRecordsNothing()
+        public void UnknownQrClass_ShowsTheServersMessageAndRecordsNothing()
         {
             _app.SignIn();
             var answer = _app.Run("tap PageButtonCommand ToolbarItems[2].CommandParameter", "tap EnterCodeManuallyCommand", "set InputText 0.7777.9001", "choose CONFIRMAR");
@@ -171,7 +171,7 @@ namespace LMS.App.Tests.Jobs
         }
 
         [Fact]
-        public void J13_TypedCodeNotOfTheForm0ClassTopic_IsRefusedWithoutAsking()
+        public void TypedCodeNotOfTheForm0ClassTopic_IsRefusedWithoutAsking()
         {
             _app.SignIn();
             var answer = _app.Run("tap PageButtonCommand ToolbarItems[2].CommandParameter", "tap EnterCodeManuallyCommand", "set InputText 5001.9001", "choose CONFIRMAR");
