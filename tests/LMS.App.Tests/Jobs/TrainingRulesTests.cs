@@ -179,5 +179,52 @@ namespace LMS.App.Tests.Jobs
             lock (_app.State.Lock)
                 Assert.Empty(_app.State.Attendance);
         }
+
+        [Fact]
+        public void AtenaTrailLinks_WithAFurtherSegmentOpenTheTrailAndItsItem()
+        {
+            _app.SignIn();
+            var platform = System.Environment.GetEnvironmentVariable("LMS_PLATFORM_URL");
+
+            Assert.Contains("page: TrailDetailPage \"Integração de novos colaboradores\"", _app.Run("link " + platform + "/Skin/Atena/Training/Trail/311/ranking", "show"));
+            var item = _app.Run("back", "link " + platform + "/Skin/Atena/Training/Trail/311/activity/3204/comments", "show");
+            Assert.Contains("navigated: /MasterDetailPage/NavigationPage/WebViewPage/TrailItemPage", item);
+            Assert.DoesNotContain("! unhandled exception", item);
+        }
+
+        [Fact]
+        public void TrailWithoutItems_ClosesTheItemPageWithAnError()
+        {
+            _app.SignIn();
+            lock (_app.State.Lock)
+            {
+                _app.State.Trails.Add(new TrailData { Id = 309, ClassId = 319, Name = "Trilha vazia", CategoryId = 1, ClassName = "Turma vazia" });
+                _app.State.UserTrainings.Add(new UserTrainingData { UserId = ANA, TrainingId = 309, Status = 2, ProgressStatus = 7 });
+            }
+
+            var hash = System.Uri.EscapeDataString(LmsServer.Program.BuildHash(new System.Collections.Generic.Dictionary<string, int> { ["classId"] = 319 }));
+            var opened = _app.Run("link " + System.Environment.GetEnvironmentVariable("LMS_PLATFORM_URL") + "/App/Student/Training/ActivityDetail?hash=" + hash, "choose OK", "show");
+            Assert.Contains("popup: AlertDialog", opened);
+            Assert.DoesNotContain("! unhandled exception", opened);
+            Assert.Contains("page: WebViewPage", opened);
+        }
+
+        [Fact]
+        public void LiveItemPage_FollowsTheOrientationOnlyWhileShown()
+        {
+            _app.SignIn();
+            lock (_app.State.Lock)
+                _app.State.Trails.Single(t => t.ClassId == 311).Steps[1].Items.Add(new TrailItemData { Id = 3209, Type = 8, Name = "Transmissão ao vivo", StepId = 3102, Offset = 2 });
+            _app.Run("rotate portrait", "link " + System.Environment.GetEnvironmentVariable("LMS_PLATFORM_URL") + "/Skin/Atena/Training/Trail/311/activity/3209");
+            var itemPage = (LMS.App.UI.ViewModels.Training.Trail.TrailItemPageViewModel)_app.Host.CurrentViewModel;
+
+            _app.Run("tap OpenTrailItemMenuCommand", "back", "rotate landscape");
+            Assert.False(itemPage.IsPortraitMode);
+
+            // The closed page stays as it was when a video later turns the screen.
+            _app.Run("rotate portrait", "back", "tap ItemTappedCommand MenuItems[2]", "tap SelectMediaCommand AllMedias[3]", "tap CloseModalCommand", "rotate landscape");
+            Assert.True(itemPage.IsPortraitMode);
+            _app.Run("rotate portrait");
+        }
     }
 }

@@ -47,11 +47,9 @@ namespace LMS.App.Application.Core
             // the Wi-Fi-only setting is off.
             if (useAllConnections || _connectivityService.IsConnectedOnWifi() || !CanDownloadOnlyUsingWifiValue()) // true quando é permitido baixar usando todas as conexões
             {
-                var downloadTaskCompletion = new TaskCompletionSource<string>();
                 // The completion source is keyed by URL, so a second concurrent download of the
-                // same URL is not registered and can only be released by the first download's
-                // callback.
-                _downloadTaskCompletions.TryAdd(url, downloadTaskCompletion);
+                // same URL waits on the first one's and is released by the same callback.
+                var downloadTaskCompletion = _downloadTaskCompletions.GetOrAdd(url, new TaskCompletionSource<string>());
 
                 // The download starts after its completion source is registered, so a callback
                 // that arrives at once still finds the entry for the URL.

@@ -299,8 +299,8 @@ namespace LMS.App.DistributedServices.Client
                     Timeout = TimeSpan.FromMilliseconds(60000)
                 };
 
-                // disposeHandler is false, so disposing the client leaves the handler open.
-                using (var client = new HttpClient(handler, disposeHandler: false))
+                // disposeHandler is true, so disposing the client also releases the handler.
+                using (var client = new HttpClient(handler, disposeHandler: true))
                 {
                     try
                     {

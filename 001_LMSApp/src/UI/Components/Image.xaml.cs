@@ -429,8 +429,8 @@ namespace LMS.App.UI.Components
 
         /// <summary>
         /// Handles this control's own PropertyChanged events, so every setter that raises
-        /// OnPropertyChanged feeds back into this method. It is async void, so an exception from
-        /// the network load is not observed by any caller.
+        /// OnPropertyChanged feeds back into this method. It is async void, so no caller observes
+        /// an exception; the network load handles its own failures.
         /// </summary>
         protected async void OnPropertyChangedAsync(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
@@ -468,6 +468,7 @@ namespace LMS.App.UI.Components
                 // the source.
                 if (Uri.TryCreate(Source, UriKind.Absolute, out var uri) && !uri.IsFile)
                 {
+                    var source = Source;
                     // The timeout is 600000 ms, that is 10 minutes. Caching is disabled on the
                     // handler, so every change of Source issues a fresh request.
                     var handler = new NativeMessageHandler(false, new TLSConfig(), null, null)
@@ -481,15 +482,37 @@ namespace LMS.App.UI.Components
                     using (var httpClient = new HttpClient(handler))
                     {
                         var request = new HttpRequestMessage(HttpMethod.Get, uri);
-                        var response = await httpClient.SendAsync(request);
+                        HttpResponseMessage response;
+                        try
+                        {
+                            response = await httpClient.SendAsync(request);
+                        }
+                        catch (Exception)
+                        {
+                            // No network, an unreachable host or a time-out shows the fallback,
+                            // unless a later Source has taken over.
+                            if (source == Source)
+                            {
+                                UpdateSourceToFallback();
+                            }
+                            return;
+                        }
+
+                        // A later Source started its own load while this one waited, so this
+                        // older response is dropped.
+                        if (source != Source)
+                        {
+                            return;
+                        }
+
                         // A non-success status leaves SourceImage and IsSvg unchanged, so the view
                         // is rebuilt with whatever was loaded before.
                         if (response.IsSuccessStatusCode)
                         {
                             // SVG is detected from the response Content-Type, not from the URL, so
-                            // an address ending in .svg served with another media type is treated
-                            // as a bitmap.
-                            IsSvg = response.Content.Headers.ContentType.MediaType.ToLower() == SVGMIMETYPE.ToLower();
+                            // an address ending in .svg served with another media type, or with
+                            // none, is treated as a bitmap.
+                            IsSvg = response.Content.Headers.ContentType?.MediaType.ToLower() == SVGMIMETYPE.ToLower();
                             if (IsSvg)
                             {
                                 var svgContent = await response.Content.ReadAsStringAsync();
@@ -537,6 +560,12 @@ namespace LMS.App.UI.Components
         {
             IsDefaultFallback = true;
             IsSvg = true;
+            // The bitmap view leaves before the SVG is set, so it never tries to decode it and
+            // fail into this method again.
+            if (_imageView != null)
+            {
+                gridContainer.Children.Remove(_imageView);
+            }
             // The string converts implicitly to an ImageSource, which is treated as a file name.
             SourceImage = "icon_fallback.svg";
             // The fallback always uses 60x60, whatever size the caller requested, and these values

@@ -50,9 +50,9 @@ namespace LMS.App.UI.Helpers
         /// </summary>
         protected readonly Dictionary<string, Regex> atenaNativePageRegex = new Dictionary<string, Regex>()
         {
-            { typeof(CourseDetailPage).FullName, new Regex(@"\/Atena\/Training\/Course\/([0-9]*)\/([0-9]*)", RegexOptions.IgnoreCase) },
-            { typeof(TrailItemPage).FullName, new Regex(@"\/Atena\/Training\/Trail\/([0-9]*)\/activity\/([0-9]((?!live).)*$)", RegexOptions.IgnoreCase) },
-            { typeof(TrailDetailPage).FullName, new Regex(@"\/Atena\/Training\/Trail\/([0-9]((?!live).)*$)", RegexOptions.IgnoreCase) }
+            { typeof(CourseDetailPage).FullName, new Regex(@"\/Atena\/Training\/Course\/([0-9]+)\/([0-9]+)", RegexOptions.IgnoreCase) },
+            { typeof(TrailItemPage).FullName, new Regex(@"\/Atena\/Training\/Trail\/([0-9]*)\/activity\/([0-9]+)((?!live).)*$", RegexOptions.IgnoreCase) },
+            { typeof(TrailDetailPage).FullName, new Regex(@"\/Atena\/Training\/Trail\/([0-9]+)((?!live).)*$", RegexOptions.IgnoreCase) }
         };
         /// <summary>
         /// The path is two segments, then media/view/modal/{id}. Group 1 becomes mediaId.

@@ -189,15 +189,15 @@ namespace LMS.App.UI.ViewModels.Core
 
         protected async Task ExecuteInitializePageCommand(CancellationToken cancellationToken)
         {
-            // Only the first page of 10 downloaded items is requested, so at most 10 entries are
-            // shown and summed.
+            // Every downloaded item is requested, up to the store's largest page, so all of them
+            // are shown and summed.
             OperationResult<Paging<Media>> response = await _mediaService.ListAsync(featured: null,
                                                                                     name: string.Empty,
                                                                                     types: null,
                                                                                     categories: null,
                                                                                     downloaded: true,
                                                                                     page: 0,
-                                                                                    count: 10);
+                                                                                    count: int.MaxValue);
 
             // Items are sorted by name before conversion; entries whose file is missing are
             // dropped, so the count can be lower than what the service returned.

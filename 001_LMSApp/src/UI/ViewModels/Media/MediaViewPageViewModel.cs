@@ -824,7 +824,8 @@ namespace LMS.App.UI.ViewModels.Media
         /// <summary>
         /// Loads the next page of five comments. It stops once the number loaded equals
         /// CommentsCount. The page number is derived from how many comments are already loaded.
-        /// Example: 7 loaded gives ceil(7/5) = 2. When CommentsCount is 0 the page number is 0.
+        /// Example: 7 loaded gives floor(7/5) = 1. Comments posted here push the server's pages
+        /// down, so that page repeats some loaded comments, and those are not added twice.
         /// </summary>
         protected async Task ExecuteGetCommentsCommand(CancellationToken cancellationToken)
         {
@@ -833,12 +834,12 @@ namespace LMS.App.UI.ViewModels.Media
                 return;
 
             var pageSize = 5;
-            var pageNumber = Media.CommentsCount > 0 ? Convert.ToInt32(Math.Ceiling(((double)Comments.Count()) / ((double)pageSize))) : 0;
+            var pageNumber = Media.CommentsCount > 0 ? Convert.ToInt32(Math.Floor(((double)Comments.Count()) / ((double)pageSize))) : 0;
             var apiResult = await _mediaCommentRemoteService.GetAsync(MediaId, pageNumber, pageSize);
             if (apiResult.Status == OperationResultStatus.Success)
             {
                 // New comments are appended and the whole list is kept sorted newest first.
-                Comments = Comments.Concat(apiResult.Data.Data ?? new List<MediaCommentDTO>()).OrderByDescending(x => x.CreatedOn).ToList();
+                Comments = Comments.Concat((apiResult.Data.Data ?? new List<MediaCommentDTO>()).Where(x => !Comments.Any(y => y.CommentId == x.CommentId))).OrderByDescending(x => x.CreatedOn).ToList();
                 HasComments = Comments.Any();
                 HasMoreComments = Comments.Count() < Media.CommentsCount;
             }

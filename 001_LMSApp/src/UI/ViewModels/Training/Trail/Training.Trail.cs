@@ -436,11 +436,24 @@ namespace LMS.App.UI.ViewModels.Training.Trail
             // Verifica se o parametro indica fechamento de modal (the base keeps the page's own
             // parameters then, so only the incoming ones tell)
             if (parameters[ParameterName.DialogClosed] != null && (bool)parameters[ParameterName.DialogClosed])
+            {
+                TryWatchOrientationChanges();
                 return;
+            }
 
             // This runs on every other navigation to the page, including returns from web views.
             // The initializer itself decides what to reload.
             InitializePageCommand.Execute();
+        }
+
+        /// <summary>
+        /// The orientation handler is removed while the page is not shown, so a closed page is
+        /// neither kept alive by the device's event nor laid out again; coming back adds it again.
+        /// </summary>
+        public override void OnNavigatedFrom(INavigationParameters parameters)
+        {
+            base.OnNavigatedFrom(parameters);
+            CrossDeviceOrientation.Current.OrientationChanged -= OnDeviceOrientationChanged;
         }
 
         protected async Task ExecuteInitializePageCommand(CancellationToken cancellationToken)
@@ -526,8 +539,9 @@ namespace LMS.App.UI.ViewModels.Training.Trail
             else if (this._closingPageWithError == false && Item == null)
             {
                 // Without a requested id and with no item shown yet, the first id in trail order
-                // is opened.
-                await TryNavigateToItem(TrailItemsIds.First(), cancellationToken);
+                // is opened. A trail without items asks for id 0, which no item has, so the page
+                // closes with an error.
+                await TryNavigateToItem(TrailItemsIds.FirstOrDefault(), cancellationToken);
             }
 
             // Verifica se trata-se de retorno de uma modal e atualiza a view
